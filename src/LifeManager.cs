@@ -1,0 +1,95 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Singleton stamina component; lives are credited from time elapsed since the stored spend time,
+/// one per LIFE_RESTORE_TIME seconds.
+/// </summary>
+public class LifeManager : MonoBehaviour
+{
+
+    public static LifeManager manager = null;
+
+	public static void Init(){
+		if (null == manager) {
+			manager = ObjBase.ROOT.AddComponent<LifeManager> ();
+		}
+	}
+
+	public static TimeSpan GetLifeTimeSpan(){
+		Init ();
+		return manager.getLifeTimeSpan ();
+	}
+	public static double GetLifeSeconds(){
+		Init ();
+		return manager.getLifeSeconds ();
+	}
+
+	public static float GetTotalLifeSeconds () {
+		DateTime spendTime = ACCOUNT.GetLifeSpendDate ();
+		TimeSpan span = DateTime.UtcNow - spendTime;
+
+		// Clamped so the later float cast cannot overflow.
+		double diffTime = (span.TotalSeconds < float.MaxValue) ? span.TotalSeconds : float.MaxValue;
+
+		int curLife = ACCOUNT.GetLife ();
+		int maxLife = BALLANCE.MAX_LIFE;
+		int diffLife = maxLife - curLife;
+		if (diffLife > 0) {
+			float maxTime = diffLife * BALLANCE.LIFE_RESTORE_TIME;
+			// Example: 2 missing lives at 300 s each with 250 s elapsed leaves 350 s until full.
+			float leastTimeSec = Mathf.Max (0, maxTime - (float)diffTime);
+			return leastTimeSec;
+		}
+		return 0;
+	}
+
+	void Awake ()
+	{
+		// 経過時間による体力の経過
+		if (ACCOUNT.GetLife () < BALLANCE.MAX_LIFE) {
+			TicLife ();
+		}
+	}
+
+	private void TicLife(){
+		double seconds = getLifeSeconds ();
+		int addLife = Mathf.FloorToInt ((float)seconds / BALLANCE.LIFE_RESTORE_TIME);
+		if (addLife > 0) {
+			ACCOUNT.AddLife (addLife);
+			if (ACCOUNT.GetLife () < BALLANCE.MAX_LIFE) {
+				// Resetting the spend time discards the leftover fraction; with a 300 s wait, 650
+				// s elapsed grants 2 lives and drops 50 s.
+				ACCOUNT.SetSpendLifeTime ();
+			}
+		}
+	}
+
+	public TimeSpan getLifeTimeSpan(){
+		long ticks = ACCOUNT.GetLifeSpendTime();
+		DateTime lifeTime = DateTime.UtcNow;
+		DateTime spendTime = DateTime.FromFileTimeUtc (ticks);
+		TimeSpan diffTime = (lifeTime - spendTime);
+		return diffTime;
+	}
+
+	public double getLifeSeconds () {
+		if (ACCOUNT.GetLife () >= BALLANCE.MAX_LIFE) {
+			return 0;
+		}
+		double restoreCount = getLifeTimeSpan ().TotalSeconds;
+		// A spend time in the future yields a negative span, treated as zero.
+		if (restoreCount > 0) {
+			return restoreCount;
+		}
+		return 0;
+	}
+	// Update is called once per frame
+	void Update ()
+	{
+		if (ACCOUNT.GetLife () < BALLANCE.MAX_LIFE) {
+			TicLife ();
+		}
+	}
+}

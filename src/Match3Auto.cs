@@ -1,0 +1,107 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// Automatic player that makes one move per Step: it fires a random hero on the board if any
+/// exists, otherwise swaps toward the level goals, and reports the result through onItemRelease.
+/// </summary>
+public class Match3Auto:ObjBase {
+
+    public Match3Matrix matrix;
+    public RecordLevel currLevel;
+
+    IEnumerator IEStep (float delay, System.Action<Match3Result> onItemRelease, Match3Score currScore) {
+        yield return new WaitForSeconds (delay);
+        Step (onItemRelease, currScore);
+    }
+
+    bool IsBurnableCell (int i, int j) {
+        Index ind = new Index (i, j);
+        Match3Cell cell = matrix.GetCell (ind);
+        if (cell != null && cell.IsItemBurnable ())
+            return true;
+        return false;
+    }
+
+    public void Step (System.Action<Match3Result> onItemRelease, Match3Score currScore) {
+        List<Match3Item> persons = matrix.GetPersons ();
+        if (persons != null && persons.Count > 0) {
+            Match3Item person = persons [UnityEngine.Random.Range (0, persons.Count)];
+            Match3Cell cell = person.cell;
+            Index i1 = matrix.GetCellIndex (cell);
+            Index i2 = new Index (0, 0);
+            // Direction points toward the board centre on each axis: a cell in the lower half (i+1
+            // <= rows/2) gets +1, otherwise -1. On 8 rows, i=3 gives +1 and i=4 gives -1.
+            if (i1.i + 1 > matrix.GetLength (0) / 2)
+                i2.i = -1;
+            else
+                i2.i = 1;
+            if (i1.j + 1 > matrix.GetLength (1) / 2)
+                i2.j = -1;
+            else
+                i2.j = 1;
+            // Keep only one axis so the direction is a straight line: the j component is dropped
+            // when |i| > |j|, otherwise the i component is dropped.
+            if (Mathf.Abs (i1.i) > Mathf.Abs (i1.j))
+                i2.j = 0;
+            else
+                i2.i = 0;
+            // If the cell next to the hero in the chosen direction cannot burn, fire the opposite
+            // way instead. The reversed target is not checked again.
+            if (!IsBurnableCell (i1.i + i2.i, i1.j + i2.j)) {
+                i2.i *= -1;
+                i2.j *= -1;
+            }
+            // The hero is ejected before Burn so its own cell is treated as empty during the burn.
+            cell.EjectItem ();
+            Match3Result res = matrix.Burn (i1.i, i1.j, i2.i, i2.j, person.GetBurnType (), false);
+            if (res != null && res.items != null) {
+                person.Activate (i2.i, i2.j, res.items, false);
+                StartCoroutine (IECompleteStep (0.2f, onItemRelease, res));
+            } else {
+                Debug.Log ("---no items--- res=" + res);
+                onItemRelease (res);
+            }
+        } else {
+            Match3Score goals = currLevel.goalScore;
+            List<Match3Item.Type> needed = null;
+            // Collect only the goal types whose current count is still below the target. needed
+            // stays null once every goal is met.
+            foreach (Match3Item.Type type in goals.GetScore().Keys) {
+                int count = currScore.GetScore (type);
+                int capacity = goals.GetScore (type);
+                if (count < capacity) {
+                    if (needed == null)
+                        needed = new List<Match3Item.Type> ();
+                    needed.Add (type);
+                }
+            }
+            Match3Cell[] cells = matrix.FindMatchSteps (needed);
+            // No playable swap exists, so the board is reshuffled and the whole Step is retried
+            // after one second.
+            if (cells == null || cells.Length < 1) {
+                matrix.Remix ();
+                StartCoroutine (IEStep (1.0f, onItemRelease, currScore));
+            } else
+                DoStep (cells, onItemRelease);
+        }
+    }
+
+    IEnumerator IECompleteStep (float delay, System.Action<Match3Result> onItemRelease, Match3Result res) {
+        yield return new WaitForSeconds (delay);
+        onItemRelease (res);
+    }
+
+    void DoStep (Match3Cell[] cells, System.Action<Match3Result> onItemRelease) {
+        Index[] ind = Match3Action.FindStep (cells, true);
+        // A null pair tells the caller that no move was made.
+        if (ind == null || ind [0] == null || ind [1] == null)
+            onItemRelease (null);
+        else {
+            matrix.SwitchItems (ind [0], ind [1], true);
+            Match3Result res = matrix.Burn ();
+            StartCoroutine (IECompleteStep (0.2f, onItemRelease, res));
+        }
+    }
+}
