@@ -15,7 +15,7 @@ public class BALLANCE : XMLStoreClass {
     public static float REWARDED_VIDEO_DELAY { get { return GetBallance().rv_delay; } }
     public static float REWARDED_VIDEO_RATE_MIN { get { return GetBallance().rv_cmin; } }
     public static float REWARDED_VIDEO_RATE_MAX { get { return GetBallance().rv_cmax; } }
-    public const int LIFE_MAX = 5;
+    public const int MAX_LIFE = 5;
     public static int LIFE_RESTORE_TIME{ get { return GetBallance().lrt; } }
     public static int LIFE_COST { get { return GetBallance().lrc; } }
     public static int CHEST_COOPER_TIME { get { return GetBallance().ctc; } }
@@ -196,12 +196,12 @@ public class BALLANCE : XMLStoreClass {
 
     private static UnityEngine.Coroutine waitLoadCoroutine = null;
     public static void Load(Action onComplete) {
-        ROOT.GetComponent<Root>().StartCoroutine(doLoad(onComplete));
+        ObjBase.ROOT.GetComponent<Root>().StartCoroutine(doLoad(onComplete));
     }
     private static IEnumerator doLoad(Action onComplete) {
         // Starts a 5 second timeout next to the download, so a slow server still ends with the
         // defaults.
-        waitLoadCoroutine = ROOT.GetComponent<Root>().StartCoroutine(waitLoad(5, onComplete));
+        waitLoadCoroutine = ObjBase.ROOT.GetComponent<Root>().StartCoroutine(waitLoad(5, onComplete));
         WWW www = new WWW(urlPrefix + fileNameUrl);
         yield return www;
         if (www.error == null) {
@@ -231,7 +231,7 @@ public class BALLANCE : XMLStoreClass {
     private static void onLoadComplete(string str_data, Action onComplete) {
         // выравниваем несимметрию в таймере
         if (waitLoadCoroutine != null)
-            ROOT.GetComponent<Root>().StopCoroutine(waitLoadCoroutine);
+            ObjBase.ROOT.GetComponent<Root>().StopCoroutine(waitLoadCoroutine);
         if (str_data != null) {
             // A reply that does not decrypt or parse falls back to the last balance stored in the
             // account.

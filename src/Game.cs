@@ -475,6 +475,8 @@ public class Game : ObjBase
 		
 			if (!killThis && !closeThis) {
 				Update_This();
+				// Requested menus open one a frame once play runs.
+				if (!frozen && HasRequestedMenu()) { requestedMenu[0].Open(); requestedMenu.RemoveAt(0); }
 			}
 
 			// Close and kill wait until this object's AudioSource has stopped, so the win or fail

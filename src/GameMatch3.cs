@@ -581,7 +581,7 @@ public class GameMatch3 : Game
         {
             autoPilot = this.gameObject.AddComponent<Match3Auto>();
             autoPilot.matrix = this.matrix;
-            autoPilot.currLevel = this.currLevel;
+            autoPilot.currLevel = currLevel;
         }
         autoPilot.Step(onItemRelease, scoreTotal);
     }

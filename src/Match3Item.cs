@@ -231,7 +231,7 @@ public class Match3Item {
     /// Types with special behaviour get their own subclass. Every other type becomes a plain
     /// Match3Item.
     /// </summary>
-    public static Match3Item Create (Match3Item.Type type, GameObject item) {
+    public static Match3Item Create (Match3Item.Type type, GameObject item = null) {
         switch (type) {
         case Type.FROG:
             return new Match3Item_Frog () { type = type, item = item };

@@ -56,14 +56,14 @@ public class ObjectCell : TouchObject {
 			// The sprite assigned in the scene is remembered as the unselected look.
 			cellDefault = cell.sprite;
 		}
-		if (stars == null && starsObjects != null) {
-			stars = new SpriteRenderer[starsObjects.Length];
+		if (this.stars == null && starsObjects != null) {
+			this.stars = new SpriteRenderer[starsObjects.Length];
 			for(int i = 0; i < starsObjects.Length; i ++) {
 				this.stars[i] = starsObjects[i].GetComponent<SpriteRenderer>();
 				if (i == 0) {
 					// The first star's scene sprite is taken as the lit-star sprite for every
 					// star.
-					this.starOn = stars[i].sprite;
+					this.starOn = this.stars[i].sprite;
 				} 
 			}
 		}

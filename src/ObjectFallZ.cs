@@ -54,7 +54,7 @@ public class ObjectFallZ : TouchObject {
       }
 
       if( lifeTime > 0 && started && (Time.time - startTime) > lifeTime ) {
-         delete();
+         Delete();
       }
    }
 

@@ -106,8 +106,8 @@ public class RecordLocalization : XMLStoreClass {
 			ru = "ДОМИК НЮШИ.\nРаз в " + BALLANCE.GetBallance().ht2 / 3600 + " часов\nздесь появляется Нюша,\nкоторую можно пригласить\nв команду" 
 		},
 		new StringLocalized () { key = "chest-" + RecordChest.Type.KROSH + "-about", 
-			en = "Krosh Home.\nOnce in " + BALLANCE.GetBallance().ht1 / 3600 + " hours\nKrosh go out and you can invite him to the squad", 
-			ru = "ДОМИК КРОША.\nРаз в " + BALLANCE.GetBallance().ht1 / 3600 + " часов\nотсюда выходит Крош,\nкоторого можно пригласить\nв команду" 
+			en = "Krosh Home.\nOnce in " + BALLANCE.GetBallance().ht3 / 3600 + " hours\nKrosh go out and you can invite him to the squad", 
+			ru = "ДОМИК КРОША.\nРаз в " + BALLANCE.GetBallance().ht3 / 3600 + " часов\nотсюда выходит Крош,\nкоторого можно пригласить\nв команду" 
 		},
 
 		// hero in chest

@@ -1,0 +1,7 @@
+/// <summary>
+/// The languages the texts carry.
+/// </summary>
+public enum Language {
+	Russian,
+	English
+}

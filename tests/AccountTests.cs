@@ -1,0 +1,213 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The account, the records and the balance: lives (J7), a saved win (J2), the balance load (J10),
+/// the saved localization (J11), chest and home counts (J8).
+/// </summary>
+public class AccountTests
+{
+	// An account saved by an earlier session, in the current save folder.
+	static void SaveAccount(int life, double spentSecondsAgo)
+	{
+		XMLStoreClass.Save(new RecordAccount() { life = life, lifeSpendTime = DateTime.UtcNow.AddSeconds(-spentSecondsAgo).ToFileTimeUtc() }, "0-account.xml");
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject obj = new GameObject(name);
+		obj.transform.parent = parent.transform;
+		return obj;
+	}
+
+	static int HeartsOn(ControlLife control)
+	{
+		int n = 0;
+		foreach (SpriteRenderer r in control.GetComponentsInChildren<SpriteRenderer>())
+			if (r.sprite == control.heartOn) n++;
+		return n;
+	}
+
+	[Fact]
+	public void LivesAreRestoredOverTimeAndShownWithCountdown()
+	{
+		TestWorld.Reset();
+		SaveAccount(3, 95);
+		ObjBase.initROOT();
+		GameObject lives = new GameObject("lives");
+		for (int i = 1; i <= BALLANCE.MAX_LIFE; i++)
+			Child(lives, "heart" + i).AddComponent<SpriteRenderer>();
+		ObjectText txt = Child(lives, "txt").AddComponent<ObjectText>();
+		ControlLife control = lives.AddComponent<ControlLife>();
+		control.heartOn = new Sprite();
+		control.heartOff = new Sprite();
+		Host.Frame();
+		Assert.Equal(3, HeartsOn(control));
+		int left = BALLANCE.LIFE_RESTORE_TIME - 95;
+		Assert.Contains(txt.text, new[] { (left / 60).ToString("00") + ":" + (left % 60).ToString("00"), ((left - 1) / 60).ToString("00") + ":" + ((left - 1) % 60).ToString("00") });
+
+		// a level starts (Game spends a life), then it is won (GameMatch3 gives it back)
+		ACCOUNT.SpendLife();
+		Host.Frame();
+		Assert.Equal(2, HeartsOn(control));
+		ACCOUNT.AddLife();
+		Assert.Equal(3, ACCOUNT.GetLife());
+
+		// another player's save: one life, two restore times and a bit ago -> LifeManager adds two
+		Host.PersistentDataPath = Directory.CreateTempSubdirectory("garden-tests").FullName;
+		SaveAccount(1, 2 * BALLANCE.LIFE_RESTORE_TIME + 95);
+		Host.Frame();
+		Host.Frame();
+		Assert.Equal(3, HeartsOn(control));
+		Assert.True(LifeManager.GetLifeSeconds() < 5);
+		Assert.False(txt.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void WinAwardAndResultsAreReadBackAfterRestart()
+	{
+		string dir = TestWorld.Reset();
+		// what Game.GameWin and GameFail do
+		RecordAward award = BALLANCE.GetAward("scene-0-4", 3);
+		ACCOUNT.AddAward(award);
+		ACCOUNT.AddResults("scene-0-4", 3);
+		ACCOUNT.AddResults("scene-0-5", 0);
+		ACCOUNT.AddResults("scene-0-5", 0);
+		ACCOUNT.Save();
+
+		// restart: a fresh start reads the saved file
+		string dir2 = TestWorld.Reset();
+		File.Copy(Path.Combine(dir, "0-account.xml"), Path.Combine(dir2, "0-account.xml"));
+		Assert.Equal(3, ACCOUNT.GetStars("scene-0-4"));
+		Assert.Equal(3, ACCOUNT.GetMoney().ingame);
+		Assert.Equal(1, ACCOUNT.GetMoney().special);
+		Assert.Equal(1, ACCOUNT.GetWeapon(Match3Item.Type.BARASH));
+		Assert.Equal(2, ACCOUNT.GetFailsInRow("scene-0-5"));
+		Assert.Equal(4, LEVELS.GetLastLevelIndex());
+		// the same stars again earn no coins and no hero
+		RecordAward again = BALLANCE.GetAward("scene-0-4", 3);
+		Assert.Equal(0, again.money.ingame);
+		Assert.Equal(Match3Item.Type.NONE, again.person);
+	}
+
+	// Root.Awake loads the balance; the answer is read within the first frames.
+	static RecordData Boot()
+	{
+		Host.Reset();
+		ObjBase.initROOT();
+		Host.Run(1f);
+		return BALLANCE.GetBallance();
+	}
+
+	// A server that answers every request with this body.
+	static HttpListener Serve(string body)
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		HttpListener listener = new HttpListener();
+		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		listener.Start();
+		Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", DataServer.HOST + "=127.0.0.1:" + port);
+		new Thread(() => {
+			try {
+				while (true) {
+					HttpListenerContext c = listener.GetContext();
+					byte[] b = Encoding.ASCII.GetBytes(body);
+					c.Response.OutputStream.Write(b, 0, b.Length);
+					c.Response.Close();
+				}
+			} catch (Exception) { }
+		}) { IsBackground = true }.Start();
+		return listener;
+	}
+
+	[Fact]
+	public void BalanceComesFromServerIsKeptAndFallsBack()
+	{
+		TestWorld.Reset();
+		DataServer server = DataServer.Start();
+		Assert.Equal(1500, Boot().lrt);
+		server.Stop();
+		Assert.Equal(1500, ((RecordAccount)XMLStoreClass.Load(typeof(RecordAccount), "0-account.xml")).data.lrt);
+
+		// an answer that does not decrypt: the account's copy
+		HttpListener junk = Serve("not-the-data-format");
+		Assert.Equal(1500, Boot().lrt);
+		junk.Close();
+
+		// no server: the defaults
+		Assert.Equal(30 * 60, Boot().lrt);
+	}
+
+	[Fact]
+	public void SavedLocalizationReplacesTableAndAbsentKeyFallsBack()
+	{
+		TestWorld.Reset();
+		XMLStoreClass.Save(new StringLocalized[] { new StringLocalized() { key = "score", en = "points", ru = "очки" } }, "0-localizations.xml");
+		PUBLIC.language = Language.English;
+		Assert.Equal("points", RecordLocalization.getStringLoc("score").getString());
+		Assert.Equal("h.", RecordLocalization.getStringLoc("hour").getString());
+		PUBLIC.language = Language.Russian;
+		Assert.Equal("очки", RecordLocalization.getStringLoc("score").getString());
+
+		// without a saved file the built-in table is used and saved for the next start
+		TestWorld.Reset();
+		Assert.Equal("баллы", RecordLocalization.getStringLoc("score").getString());
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "0-localizations.xml")));
+	}
+
+	[Fact]
+	public void ChestAndHomeCountsFollowTheAccount()
+	{
+		TestWorld.Reset();
+		ObjBase.initROOT();
+		// a new player's chests are open, the homes are not bought
+		Assert.Equal(3, ChestManager.GetOpenChestsCount());
+		Assert.Equal(DateTime.MaxValue, ACCOUNT.GetChestOpenTime(RecordChest.Type.EZHIK));
+
+		GameObject obj = new GameObject("control-home");
+		ObjectText txt = Child(obj, "txt").AddComponent<ObjectText>();
+		Child(obj, "home").AddComponent<Animation>().clip = new AnimationClip() { name = "pulse" };
+		obj.AddComponent<ControlHome>();
+		Host.Frame();
+		Assert.Equal(" ", txt.text);
+
+		// a chest brings the cubes Ezhik's home costs (MenuRewardedVideo adds it)
+		ACCOUNT.AddChest(new RecordChest() { type = RecordChest.Type.SILVER, money = BALLANCE.GetHomeCost(RecordChest.Type.EZHIK) });
+		Host.Run(1.1f);
+		Assert.Equal("1", txt.text);
+	}
+
+	[Fact]
+	public void ResultsKeepBestStarsAndAWinEndsTheFailRow()
+	{
+		TestWorld.Reset();
+		ACCOUNT.AddResults("scene-0-1", 3);
+		ACCOUNT.AddResults("scene-0-1", 1);
+		ACCOUNT.AddResults("scene-0-2", 0);
+		ACCOUNT.AddResults("scene-0-2", 0);
+		Assert.Equal(2, ACCOUNT.GetFailsInRow("scene-0-2"));
+		ACCOUNT.AddResults("scene-0-2", 2);
+		Assert.Equal(0, ACCOUNT.GetFailsInRow("scene-0-2"));
+		Assert.Equal(5, ACCOUNT.GetStars());
+	}
+
+	[Fact]
+	public void NewPlayerHasOnlyTheFirstTierFreeAndFullLives()
+	{
+		TestWorld.Reset();
+		Assert.False(ACCOUNT.IsFull());
+		Assert.True(LEVELS.IsFreeLevel(ACCOUNT.FREE_LEVELS_COUNTS[0] - 1));
+		Assert.False(LEVELS.IsFreeLevel(ACCOUNT.FREE_LEVELS_COUNTS[0]));
+		ACCOUNT.AddLife(5);
+		Assert.Equal(BALLANCE.MAX_LIFE, ACCOUNT.GetLife());
+	}
+}

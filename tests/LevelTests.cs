@@ -1,0 +1,158 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Playing a level through GameMatch3 as the game joins it: swipes, goals, end menus, heroes,
+/// the weapon panel, hints, remix and the auto-pilot.
+/// </summary>
+public class LevelTests
+{
+	// (2,1) swiped down makes a line of three pumpkins (A) in row 2
+	static readonly string[] LINE = { "ABCAB", "BCABC", "AACDE", "CDECD", "DEDEC" };
+	// (2,1) swiped down makes a line of four pumpkins: a BARASH
+	static readonly string[] FOUR = { "BCDBC", "CDACD", "AADAE", "DECEB", "EBEDC" };
+	// no swap makes a line
+	static readonly string[] STUCK = { "ABCDE", "CDEAB", "EABCD", "BCDEA", "DEABC" };
+
+	static Dictionary<Match3Item.Type, int> Goal(int pumpkins)
+	{
+		return new Dictionary<Match3Item.Type, int> { { Match3Item.Type.PUMPKIN, pumpkins } };
+	}
+
+	static GameMatch3 Play(RecordLevel level, string[] board)
+	{
+		GameMatch3 game = LevelBoard.Build(level, board);
+		LevelBoard.Start();
+		return game;
+	}
+
+	[Fact]
+	public void SwipedLineBurnsFliesToGoalAndRefills()
+	{
+		TestWorld.Reset();
+		Play(LevelBoard.Level(5, 100, 200, 300, Goal(3)), LINE);
+		Assert.Equal(BALLANCE.MAX_LIFE - 1, ACCOUNT.GetLife());
+		GameObject pumpkin = LevelBoard.Matrix().GetCell(0, 2).GetItemMatch3().item;
+		Vector3 goal = GameObject.Find("PROGRESS").transform.position;
+		float before = (pumpkin.transform.position - goal).magnitude;
+		LevelBoard.Swipe(2, 1, 0, 1);
+		Host.Run(0.3f);
+		Assert.True((pumpkin.transform.position - goal).magnitude < before);
+		Host.Run(2f);
+		Assert.True(pumpkin == null);
+		Assert.Equal("4", LevelBoard.Text("txt-steps"));
+		Assert.Equal("0", LevelBoard.Text("PROGRESS"));
+		Assert.Equal(0, LevelBoard.Matrix().GetFreeCellsCount());
+	}
+
+	[Fact]
+	public void GoalsOnLastStepWinWithStars()
+	{
+		TestWorld.Reset();
+		Play(LevelBoard.Level(1, 1, 2, 3, Goal(3)), LINE);
+		LevelBoard.Swipe(2, 1, 0, 1);
+		Host.Run(3f);
+		Assert.Equal(3, ACCOUNT.GetStars("scene-0-1"));
+		Assert.NotNull(GameObject.Find("MENU-WIN"));
+	}
+
+	[Fact]
+	public void NoStepsLeftFailsAndBuysStepsForCoins()
+	{
+		TestWorld.Reset();
+		Play(LevelBoard.Level(1, 100, 200, 300, Goal(10)), LINE);
+		LevelBoard.Swipe(2, 1, 0, 1);
+		Host.Run(2f);
+		Assert.NotNull(GameObject.Find("MENU-FAIL"));
+		LevelBoard.Tap(GameObject.Find("button-buy"));
+		Assert.NotNull(GameObject.Find("MENU-NO-MONEY"));
+		LevelBoard.Tap(GameObject.Find("button-close"));
+		ACCOUNT.AddAward(new RecordAward { money = new Money { ingame = BALLANCE.EXTRA_STEPS_COST } });
+		LevelBoard.Tap(GameObject.Find("button-buy"));
+		Host.Run(2f);
+		Assert.Null(GameObject.Find("MENU-FAIL"));
+		Assert.Equal(0, ACCOUNT.GetMoney().ingame);
+		Assert.Equal(BALLANCE.EXTRA_STEPS_COUNT.ToString(), LevelBoard.Text("txt-steps"));
+	}
+
+	[Fact]
+	public void FourLineMakesHeroWhoseSwipeBurnsItsPattern()
+	{
+		TestWorld.Reset();
+		Play(LevelBoard.Level(5, 100, 200, 300, Goal(10)), FOUR);
+		LevelBoard.Swipe(2, 1, 0, 1);
+		Host.Run(0.2f);
+		Assert.NotNull(GameObject.Find("sun(Clone)"));
+		Host.Run(1f);
+		Assert.Equal(Match3Item.Type.BARASH, LevelBoard.At(2, 2));
+		LevelBoard.Tap(GameObject.Find("button-close"));
+		Host.Run(2f);
+		Assert.Null(GameObject.Find("MENU-WEAPON-ABOUT"));
+		Assert.Equal(0, ACCOUNT.GetWeapon(Match3Item.Type.BARASH));
+		List<GameObject> before = Items();
+		Index hero = LevelBoard.Matrix().GetCells(Match3Item.Type.BARASH)[0].GetIndex();
+		LevelBoard.Swipe(hero.i, hero.j, hero.i > 0 ? -1 : 1, 0);
+		Host.Run(3f);
+		Assert.Null(LevelBoard.Matrix().GetCells(Match3Item.Type.BARASH));
+		Assert.True(before.FindAll(o => o == null).Count >= 3);
+		Assert.Equal("3", LevelBoard.Text("txt-steps"));
+	}
+
+	static List<GameObject> Items()
+	{
+		List<GameObject> items = new List<GameObject>();
+		for (int i = 0; i < 5; i++)
+			for (int j = 0; j < 5; j++)
+				items.Add(LevelBoard.Matrix().GetCell(i, j).GetItemMatch3().item);
+		return items;
+	}
+
+	[Fact]
+	public void StoredHeroDraggedFromPanelReplacesItemAndIsSpent()
+	{
+		TestWorld.Reset();
+		ACCOUNT.AddWeapon(Match3Item.Type.PIN, 1);
+		Play(LevelBoard.Level(5, 100, 200, 300, Goal(10)), LINE);
+		GameObject icon = GameObject.Find("WEAPON").transform.GetChild(0).gameObject;
+		Vector3 to = LevelBoard.Matrix().GetCell(2, 2).cell.transform.position;
+		LevelBoard.Drag(icon.transform.position, to.x - icon.transform.position.x, to.y - icon.transform.position.y);
+		Host.Run(2f);
+		Assert.Equal(Match3Item.Type.PIN, LevelBoard.At(2, 2));
+		Assert.Equal(0, ACCOUNT.GetWeapon(Match3Item.Type.PIN));
+		Assert.Equal(0, GameObject.Find("WEAPON").transform.childCount);
+	}
+
+	[Fact]
+	public void IdleBoardPulsesHint()
+	{
+		TestWorld.Reset();
+		Play(LevelBoard.Level(5, 100, 200, 300, Goal(10)), LINE);
+		Assert.False(LevelBoard.Matrix().IsPulseMatch());
+		Host.Run(5f);
+		Assert.True(LevelBoard.Matrix().IsPulseMatch());
+	}
+
+	[Fact]
+	public void BoardWithoutMoveRemixes()
+	{
+		TestWorld.Reset();
+		Play(LevelBoard.Level(5, 100, 200, 300, Goal(10)), STUCK);
+		Host.Run(3f);
+		Assert.True(LevelBoard.Matrix().MatchSteps() > 0);
+		Assert.Null(GameObject.Find("MENU-FAIL"));
+	}
+
+	[Fact]
+	public void GoalsMetEarlyOpenCompletionThenAutoPilotWins()
+	{
+		TestWorld.Reset();
+		Play(LevelBoard.Level(3, 1, 2, 3, Goal(3)), LINE);
+		LevelBoard.Swipe(2, 1, 0, 1);
+		Host.Run(2f);
+		LevelBoard.Tap(GameObject.Find("button-yes"));
+		Host.Run(10f);
+		Assert.Equal(3, ACCOUNT.GetStars("scene-0-1"));
+		Assert.NotNull(GameObject.Find("MENU-WIN"));
+	}
+}
