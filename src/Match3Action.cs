@@ -339,7 +339,7 @@ public class Match3Action {
 		case BurnType.SAME:
 			Match3Item.Type same = LineType( cells, i + di, j + dj );
 			foreach( Match3Cell cell in cells ) {
-				if( same != Match3Item.Type.NONE && cell != null && cell.GetItemType() == same ) res.Add( cell );
+				if( cell != null && same != Match3Item.Type.NONE && cell.GetItemType() == same ) res.Add( cell );
 			}
 			break;
 		}

@@ -128,7 +128,7 @@ public class ObjectCell : TouchObject {
 		}
 	}
 
-	void OnEnabled() {
+	void OnEnable() {
 		if (this.toRedraw) {
 			this.Redraw();
 		}

@@ -32,7 +32,7 @@ public class ObjectColliderRadius : ObjBase {
 		}
 	}
 
-	void onEnable() {
+	void OnEnable() {
 		isCollided = false;
 	}
 }

@@ -15,6 +15,7 @@ public class ObjectFreeze : ObjBase {
    protected override void CatchMessage( string message ) {
       if( messageToStart != null && messageToStart.Length > 0 && messageToStart == message ) {
          freeze();
+         isFrozen = true; posFrozen = transform.position;	// held where the message found it
       }
    }
 }

@@ -58,8 +58,8 @@ public class FrameworkTests
 	{
 		TestWorld.Reset();
 		StartLevel();
+		Tap(Child("MENU-INTRO", "button-start"));		// the interface shows once play starts
 		Vector3 pause = Child("INTERFACE", "button-pause");
-		Tap(Child("MENU-INTRO", "button-start"));
 
 		Tap(pause);
 		Tap(pause);

@@ -86,6 +86,7 @@ public class LevelTests
 		Assert.NotNull(GameObject.Find("sun(Clone)"));
 		Host.Run(1f);
 		Assert.Equal(Match3Item.Type.BARASH, LevelBoard.At(2, 2));
+		Assert.NotNull(GameObject.Find("MENU-WEAPON-ABOUT"));
 		LevelBoard.Tap(GameObject.Find("button-close"));
 		Host.Run(2f);
 		Assert.Null(GameObject.Find("MENU-WEAPON-ABOUT"));

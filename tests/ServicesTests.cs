@@ -124,10 +124,12 @@ public class ServicesTests
 		float amount = -1;
 		AD.Activate(AD.AdNet.NET2);
 		AD.ShowRewardedVideo(a => amount = a);
+		Host.Frame();
 		Assert.Equal(0, amount);
 
-		Host.Run(Advertisement.LOAD_TIME + 0.1f);
+		Host.Run(Advertisement.LOAD_TIME);
 		AD.ShowRewardedVideo(a => amount = a);
+		Host.Run(Advertisement.VIDEO_LENGTH + 0.1f);
 		Assert.InRange(amount, BALLANCE.REWARDED_VIDEO_RATE_MIN, BALLANCE.REWARDED_VIDEO_RATE_MAX);
 		Assert.False(AD.HasRewardedVideo());
 	}
@@ -141,12 +143,14 @@ public class ServicesTests
 		Host.Run(Advertisement.LOAD_TIME + 0.5f);
 		Assert.True(AD.HasRewardedVideo());
 		AnalyticsAgent.Events.Clear();
+		SoundManager.init();	// as the scene's Game does
 		GameObject menu = PUBLIC.OpenMenu("MENU-REWARDED-VIDEO");
 		Host.Frame();
 		Money before = ACCOUNT.GetMoney();
 		int heroesBefore = Match3Item.GetWeaponTypes().Sum(t => Mathf.Max(0, ACCOUNT.GetWeapon(t)));
 
 		Tap(ObjBase.findWithNameDeep(menu, "button-ok"));
+		Host.Run(Advertisement.VIDEO_LENGTH);
 		GameObject content = menu.GetComponentInChildren<ChestContent>().gameObject;
 		Tap(content);
 

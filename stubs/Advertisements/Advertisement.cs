@@ -1,5 +1,6 @@
 // Stand-in for the ad service (UnityEngine.Advertisements): a rewarded video loads a short
-// while after Initialize (and after each show) and, when shown, is watched to the end.
+// while after Initialize (and after each show) and, when shown, plays for VIDEO_LENGTH seconds
+// of game time and is reported watched to the end.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -17,6 +18,7 @@ namespace UnityEngine.Advertisements
 	public static class Advertisement
 	{
 		public const float LOAD_TIME = 1f;
+		public const float VIDEO_LENGTH = 2f;
 		static bool initialized = false;
 		static float readyTime = 0;
 
@@ -35,12 +37,33 @@ namespace UnityEngine.Advertisements
 
 		public static void Show(string placementId, ShowOptions options)
 		{
-			ShowResult result = ShowResult.Failed;
+			AdPlayer player = new GameObject("ad-video").AddComponent<AdPlayer>();
+			player.result = ShowResult.Failed;
+			player.endTime = Time.time;
+			player.options = options;
 			if (IsReady(placementId)) {
-				result = ShowResult.Finished;
-				readyTime = Time.time + LOAD_TIME;
+				player.result = ShowResult.Finished;
+				player.endTime = Time.time + VIDEO_LENGTH;
+				readyTime = player.endTime + LOAD_TIME;
 			}
-			Debug.Log("ADS show " + placementId + ": " + result);
+			Debug.Log("ADS show " + placementId + ": " + player.result);
+		}
+	}
+
+	/// <summary>
+	/// The video on screen: when it ends the result is reported and it goes away.
+	/// </summary>
+	public class AdPlayer : MonoBehaviour
+	{
+		public ShowResult result;
+		public float endTime;
+		public ShowOptions options;
+
+		public void Update()
+		{
+			if (Time.time < endTime)
+				return;
+			Destroy(gameObject);
 			if (options != null && options.resultCallback != null)
 				options.resultCallback(result);
 		}

@@ -26,6 +26,7 @@ namespace UnityEngine {
 		}
 
 		public static string loadedLevelName { get { return SceneManager.active.name; } }
+		public static void LoadLevel(string name) { SceneManager.LoadScene(name); }
 		public static AsyncOperation LoadLevelAsync(string levelName) { return SceneManager.LoadSceneAsync(levelName); }
 
 		/// <summary>Logs the URL.</summary>

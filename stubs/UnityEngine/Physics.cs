@@ -102,8 +102,9 @@ namespace UnityEngine {
 		public Vector3 normal { get; internal set; }
 	}
 
+	/// <summary>The setters are the host API: a test playing the physics' part fills the collision it delivers.</summary>
 	public class Collision {
-		public Collider collider { get; internal set; }
-		public ContactPoint[] contacts { get; internal set; }
+		public Collider collider { get; set; }
+		public ContactPoint[] contacts { get; set; }
 	}
 }

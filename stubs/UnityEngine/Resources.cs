@@ -26,7 +26,7 @@ namespace UnityEngine {
 			if (files.Length == 0) return null;
 			string file = files[0], ext = Path.GetExtension(file);
 			if (Array.IndexOf(textKinds, ext) >= 0) o = new TextAsset(File.ReadAllBytes(file));
-			else if (ext == ".prefab") throw new NotImplementedException("prefab loading: issue 3");
+			else if (ext == ".prefab") o = PrefabReader.Read(file);
 			else {
 				Dictionary<string, string> v = Pairs(File.ReadAllText(file));
 				if (ext == ".mat") o = new Material { color = v.ContainsKey("color") ? ParseColor(v["color"]) : Color.white, mainTexture = v.ContainsKey("texture") ? Load(v["texture"]) as Texture : null };
