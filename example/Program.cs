@@ -20,6 +20,8 @@ public static class Program
 		DataServer server = DataServer.Start();	// maps the game's data host to it (UNITY_WWW_HOSTS)
 		if (Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") == null)
 			Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "garden-example");
+		if (args.Length > 0)
+			UnityEngine.Random.InitState(int.Parse(args[0]));	// a seed makes a session repeatable
 		Host.SceneLoader = Scenes.Load;
 		SceneManager.LoadScene("start");
 		Host.Run(0.6f);
@@ -149,9 +151,11 @@ public static class Program
 				for (int j = 0; j < m.GetLength(1); j++)
 					if (m.GetCell(i, j) != null && m.GetCell(i, j).GetItemMatch3() != null)
 						types[m.GetCell(i, j).GetItemTypeInt()] = m.GetCell(i, j).GetItemType().ToString();
+			List<string> legend = new List<string>();
 			foreach (KeyValuePair<int, string> t in types)
-				Console.Write(t.Key + "=" + t.Value + " ");
-			Console.WriteLine();
+				legend.Add(t.Key + "=" + t.Value);
+			if (legend.Count > 0)
+				Console.WriteLine(string.Join(" ", legend));
 		}
 		foreach (ObjectText t in All<ObjectText>())
 			Console.WriteLine(PathOf(t.transform) + ": " + (t.text ?? "").Replace("\n", " / "));

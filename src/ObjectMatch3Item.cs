@@ -180,8 +180,8 @@ public class ObjectMatch3Item : TouchObject {
 	}
 
 	/// <summary>
-	/// A fired hero: dir is (rows, columns) as Match3Item.Activate passes it; the hero runs that way
-	/// over the burned items, fading, and is gone after the burn's second.
+	/// A fired hero: dir is its burn's direction in board steps (i right, j down); the hero runs that
+	/// way over the burned items, fading, and is gone after the burn's second.
 	/// </summary>
 	public void Activate (Vector2 dir, List<Match3Item> items, bool extra) {
 		StopPulse ();
@@ -189,7 +189,7 @@ public class ObjectMatch3Item : TouchObject {
 		Collider col = GetComponent<Collider> ();
 		if (col != null)
 			col.enabled = false;
-		Vector3 to = transform.position + new Vector3 (dir.y, -dir.x, 0f) * 85f * (items != null ? items.Count : 1);
+		Vector3 to = transform.position + new Vector3 (dir.x, -dir.y, 0f) * 85f * (items != null ? items.Count : 1);
 		iTween.MoveTo (gameObject, iTween.Hash ("position", to, "time", 0.8f, "easetype", "linear"));
 		iTween.FadeTo (gameObject, iTween.Hash ("alpha", 0f, "time", 0.8f, "easetype", "linear"));
 		Destroy (gameObject, 0.9f);

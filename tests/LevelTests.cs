@@ -49,11 +49,13 @@ public class LevelTests
 	[Fact]
 	public void GoalsOnLastStepWinWithStars()
 	{
-		TestWorld.Reset();
+		string dir = TestWorld.Reset();
 		Play(LevelBoard.Level(1, 1, 2, 3, Goal(3)), LINE);
 		LevelBoard.Swipe(2, 1, 0, 1);
 		Host.Run(3f);
 		Assert.Equal(3, ACCOUNT.GetStars("scene-0-1"));
+		Assert.Equal(3, ACCOUNT.GetMoney().ingame);
+		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dir, "0-account.xml")));
 		Assert.NotNull(GameObject.Find("MENU-WIN"));
 	}
 

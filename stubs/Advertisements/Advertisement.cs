@@ -22,8 +22,6 @@ namespace UnityEngine.Advertisements
 		static bool initialized = false;
 		static float readyTime = 0;
 
-		public static bool isInitialized { get { return initialized; } }
-
 		public static void Initialize(string gameId, bool testMode)
 		{
 			initialized = true;
@@ -38,6 +36,7 @@ namespace UnityEngine.Advertisements
 		public static void Show(string placementId, ShowOptions options)
 		{
 			AdPlayer player = new GameObject("ad-video").AddComponent<AdPlayer>();
+			Object.DontDestroyOnLoad(player.gameObject);	// the video outlasts a scene load
 			player.result = ShowResult.Failed;
 			player.endTime = Time.time;
 			player.options = options;
