@@ -109,7 +109,6 @@ public class ObjectMatch3Item : TouchObject {
 	IEnumerator IESwitched (Match3Cell cell1, Match3Cell cell2, Index i1, Index i2) {
 		yield return new WaitForSeconds (GameMatch3.ITEM_MOVE_TIME);
 		Match3Result res = null;
-		Match3Item hero = null;
 		Match3Cell heroCell = null;
 		Match3Cell otherCell = null;
 		if (cell2.GetBurnType () != Match3Action.BurnType.NONE) {
@@ -125,8 +124,7 @@ public class ObjectMatch3Item : TouchObject {
 			res = new Match3Result ();
 			if (otherCell.IsItemBurnable ())
 				res.AddItem (otherCell.EjectItem ());
-			hero = heroCell.EjectItem ();
-			res.AddItem (hero);
+			res.AddItem (heroCell.EjectItem ());
 		} else {
 			res = cell1.matrix.Burn (new Match3Cell[] { cell1, cell2 });
 			if (res == null || res.Count < 1) {
@@ -180,8 +178,8 @@ public class ObjectMatch3Item : TouchObject {
 	}
 
 	/// <summary>
-	/// A fired hero: dir is its burn's direction in board steps (i right, j down); the hero runs that
-	/// way over the burned items, fading, and is gone after the burn's second.
+	/// A fired hero: dir is its burn's direction in board steps (i right, j down); the hero runs two
+	/// cells that way, fading, and is gone after the burn's second.
 	/// </summary>
 	public void Activate (Vector2 dir, List<Match3Item> items, bool extra) {
 		StopPulse ();
@@ -189,7 +187,7 @@ public class ObjectMatch3Item : TouchObject {
 		Collider col = GetComponent<Collider> ();
 		if (col != null)
 			col.enabled = false;
-		Vector3 to = transform.position + new Vector3 (dir.x, -dir.y, 0f) * 85f * (items != null ? items.Count : 1);
+		Vector3 to = transform.position + new Vector3 (dir.x, -dir.y, 0f) * 170f;
 		iTween.MoveTo (gameObject, iTween.Hash ("position", to, "time", 0.8f, "easetype", "linear"));
 		iTween.FadeTo (gameObject, iTween.Hash ("alpha", 0f, "time", 0.8f, "easetype", "linear"));
 		Destroy (gameObject, 0.9f);

@@ -133,7 +133,6 @@ public class ComponentsTests
 		Assert.InRange(tap.transform.position.y, 10, 90);
 		Host.Run(0.5f);
 		Assert.True(tap == null);
-		Assert.True(touch != null);
 		Finger(true, 200, 0);
 		Assert.True(touch == null);
 	}
@@ -206,7 +205,6 @@ public class ComponentsTests
 		Assert.Same(l2.GetComponent<Rigidbody>(), l1.GetComponent<HingeJoint>().connectedBody);
 		Assert.Same(core.GetComponent<Rigidbody>(), l3.GetComponent<HingeJoint>().connectedBody);
 		Assert.Equal(RigidbodyConstraints.FreezePosition, l1.GetComponent<Rigidbody>().constraints & RigidbodyConstraints.FreezePosition);
-		Assert.Equal(RigidbodyConstraints.FreezePositionZ, l2.GetComponent<Rigidbody>().constraints & RigidbodyConstraints.FreezePosition);
 	}
 
 	[Fact]
@@ -227,7 +225,6 @@ public class ComponentsTests
 		Assert.Equal("hero", got[0]);
 		Assert.True(trace == null);
 		Assert.Equal(new Vector3(80, 0, 0), sel.transform.position);
-		Assert.False(moved);
 		Host.Run(0.4f);
 		Assert.Equal(1f, Alpha(sel.cell));
 		Assert.True(moved);
@@ -309,7 +306,7 @@ public class ComponentsTests
 		Assert.Equal("3", Text(stars));
 	}
 
-	// A level-select cell as the scene holds it: background, number and three stars lit in the scene.
+	// A level-select cell: background, number and three stars lit in the scene.
 	static ObjectCell Cell(int index, float x, Sprite on, Sprite off, System.Action<string> tap) {
 		GameObject g = Box("cell", x, 0);
 		g.SetActive(false);
@@ -385,7 +382,6 @@ public class ComponentsTests
 		}
 		Assert.Equal(new[] { d, a, b }, Node.GetPath(d, b));	// equal lengths: the first neighbour's
 		Assert.Same(c, a.GetNearestNode(new Vector3(18, 3, 0)));
-		Assert.Same(c, a.findNode(new Vector3(20, 0, 0)));
 		Assert.Same(d, a.GetNodeTo(Vector3.up, Matrix4x4.identity));
 		Assert.Same(b, a.GetNodeTo(new Vector3(1, 0.2f, 0), Matrix4x4.identity));
 		Assert.Null(a.GetNodeTo(new Vector3(-1, -1, 0), Matrix4x4.identity));

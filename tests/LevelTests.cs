@@ -134,6 +134,13 @@ public class LevelTests
 		Assert.False(LevelBoard.Matrix().IsPulseMatch());
 		Host.Run(5f);
 		Assert.True(LevelBoard.Matrix().IsPulseMatch());
+		float scale = 0;
+		for (int f = 0; f < 10; f++) {
+			Host.Frame();
+			foreach (GameObject item in Items())
+				scale = Mathf.Max(scale, item.transform.localScale.x);
+		}
+		Assert.True(scale > 1.05f);
 	}
 
 	[Fact]
@@ -157,5 +164,45 @@ public class LevelTests
 		Host.Run(10f);
 		Assert.Equal(3, ACCOUNT.GetStars("scene-0-1"));
 		Assert.NotNull(GameObject.Find("MENU-WIN"));
+	}
+	[Fact]
+	public void SwapThatMakesNothingGoesBackAndSpendsNoStep()
+	{
+		TestWorld.Reset();
+		Play(LevelBoard.Level(5, 100, 200, 300, Goal(3)), LINE);
+		LevelBoard.Swipe(0, 0, 1, 0);
+		Host.Run(1f);
+		Assert.Equal(Match3Item.Type.PUMPKIN, LevelBoard.At(0, 0));
+		Assert.Equal(Match3Item.Type.WATERMELON, LevelBoard.At(1, 0));
+		Assert.Equal("5", LevelBoard.Text("txt-steps"));
+	}
+
+	[Fact]
+	public void TappedHeroFiresWhereItStands()
+	{
+		TestWorld.Reset();
+		Play(LevelBoard.Level(5, 100, 200, 300, Goal(10)), new[] { "ABbAB", "BCABC", "AACDE", "CDECD", "DEDEC" });
+		GameObject hero = LevelBoard.Matrix().GetCell(2, 0).GetItemMatch3().item;
+		GameObject ahead = LevelBoard.Matrix().GetCell(3, 0).GetItemMatch3().item;
+		LevelBoard.Tap(hero);
+		Host.Run(3f);
+		Assert.True(hero == null && ahead == null);
+		Assert.Equal("4", LevelBoard.Text("txt-steps"));
+	}
+
+	[Fact]
+	public void WeaponDroppedOffBoardGoesBackUnspent()
+	{
+		TestWorld.Reset();
+		ACCOUNT.AddWeapon(Match3Item.Type.PIN, 1);
+		Play(LevelBoard.Level(5, 100, 200, 300, Goal(10)), LINE);
+		GameObject icon = GameObject.Find("WEAPON").transform.GetChild(0).gameObject;
+		Vector3 from = icon.transform.localPosition;
+		LevelBoard.Drag(icon.transform.position, 0, 300);
+		Assert.Equal(from, icon.transform.localPosition);
+		Assert.Equal(1, ACCOUNT.GetWeapon(Match3Item.Type.PIN));
+		LevelBoard.Swipe(2, 1, 0, 1);
+		Host.Run(2f);
+		Assert.Equal("4", LevelBoard.Text("txt-steps"));
 	}
 }

@@ -144,7 +144,7 @@ public class ServicesTests
 		Assert.True(AD.HasRewardedVideo());
 		AnalyticsAgent.Events.Clear();
 		SoundManager.init();	// as the scene's Game does
-		GameObject menu = PUBLIC.OpenMenu("MENU-REWARDED-VIDEO");
+		GameObject menu = PUBLIC.OpenMenu("MENU-CHESTS");
 		Host.Frame();
 		Money before = ACCOUNT.GetMoney();
 		int heroesBefore = Match3Item.GetWeaponTypes().Sum(t => Mathf.Max(0, ACCOUNT.GetWeapon(t)));

@@ -10,7 +10,12 @@ namespace UnityEngine {
 		internal List<Transform> children = new List<Transform>();
 
 		public Vector3 localPosition { get; set; }
-		public Quaternion localRotation { get; set; } = Quaternion.identity;
+		Quaternion localRot = Quaternion.identity;
+		/// <summary>As in Unity, a rotation set is normalized (scripts may build one from raw components).</summary>
+		public Quaternion localRotation {
+			get { return localRot; }
+			set { float m = (float)System.Math.Sqrt(value.x * value.x + value.y * value.y + value.z * value.z + value.w * value.w); localRot = m > 0 ? new Quaternion(value.x / m, value.y / m, value.z / m, value.w / m) : Quaternion.identity; }
+		}
 		public Vector3 localScale { get; set; } = Vector3.one;
 
 		internal Transform() { }
