@@ -115,6 +115,7 @@ public class ACCOUNT {
 		if (Get().life >= BALLANCE.MAX_LIFE)
 			SetSpendLifeTime();
 		Get().life = Mathf.Max(0, Get().life - 1);
+		Save();
 	}
 
 	public static void SetSpendLifeTime() { Get().lifeSpendTime = DateTime.UtcNow.ToFileTimeUtc(); }

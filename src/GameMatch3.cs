@@ -1210,10 +1210,9 @@ public class GameMatch3 : Game
                                     di = 0;
                                     dj = (int)Mathf.Sign((float)dj);
                                 }
-                                // Argument order is (dj, di) here while BurnByType takes (di, dj);
-                                // the swapped direction is what Activate receives as well.
-                                List<Match3Item> burnItems = BurnByType((int)pnt.i, (int)pnt.j, dj, di, item.GetBurnType(), onComplete, true);
-                                item.Activate(dj, di, burnItems, true);
+                                // The hero fires along the swipe, as Match3Auto fires it.
+                                List<Match3Item> burnItems = BurnByType((int)pnt.i, (int)pnt.j, di, dj, item.GetBurnType(), onComplete, true);
+                                item.Activate(di, dj, burnItems, true);
                                 // The continuation is handed to the first special item's burn
                                 // only; clearing it stops later items and the person or plain path
                                 // below from calling it again.

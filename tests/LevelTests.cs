@@ -95,9 +95,11 @@ public class LevelTests
 		Assert.Equal(0, ACCOUNT.GetWeapon(Match3Item.Type.BARASH));
 		List<GameObject> before = Items();
 		Index hero = LevelBoard.Matrix().GetCells(Match3Item.Type.BARASH)[0].GetIndex();
-		LevelBoard.Swipe(hero.i, hero.j, hero.i > 0 ? -1 : 1, 0);
+		GameObject ahead = LevelBoard.Matrix().GetCell(hero.i - 2, hero.j).GetItemMatch3().item;
+		LevelBoard.Swipe(hero.i, hero.j, -1, 0);
 		Host.Run(3f);
 		Assert.Null(LevelBoard.Matrix().GetCells(Match3Item.Type.BARASH));
+		Assert.True(ahead == null);
 		Assert.True(before.FindAll(o => o == null).Count >= 3);
 		Assert.Equal("3", LevelBoard.Text("txt-steps"));
 	}
@@ -183,7 +185,7 @@ public class LevelTests
 		TestWorld.Reset();
 		Play(LevelBoard.Level(5, 100, 200, 300, Goal(10)), new[] { "ABbAB", "BCABC", "AACDE", "CDECD", "DEDEC" });
 		GameObject hero = LevelBoard.Matrix().GetCell(2, 0).GetItemMatch3().item;
-		GameObject ahead = LevelBoard.Matrix().GetCell(3, 0).GetItemMatch3().item;
+		GameObject ahead = LevelBoard.Matrix().GetCell(2, 1).GetItemMatch3().item;
 		LevelBoard.Tap(hero);
 		Host.Run(3f);
 		Assert.True(hero == null && ahead == null);
