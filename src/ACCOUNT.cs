@@ -50,8 +50,6 @@ public class ACCOUNT {
 	}
 
 	public static void AddChest(RecordChest chest) {
-		if (chest == null)
-			return;
 		Get().money = Get().money.Add(chest.money);
 		if (chest.personType != Match3Item.Type.NONE)
 			AddWeapon(chest.personType, 1);

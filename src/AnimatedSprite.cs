@@ -1,12 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the atlas pictures in frames one after another at fps, once or looped.
+/// Shows the atlas pictures in frames one after another at fps, once.
 /// </summary>
 public class AnimatedSprite : MonoBehaviour {
 	public string[] frames;
 	public float fps = 15;
-	public bool loop;
 
 	float time;
 	bool playing = true;
@@ -15,10 +14,7 @@ public class AnimatedSprite : MonoBehaviour {
 		if (!playing || frames == null || frames.Length == 0) { playing = false; return; }
 		time += Time.deltaTime;
 		int f = (int)(time * fps);
-		if (f >= frames.Length) {
-			if (!loop) { playing = false; return; }
-			f %= frames.Length;
-		}
+		if (f >= frames.Length) { playing = false; return; }
 		SpriteTextureMap2D spr = GetComponent<SpriteTextureMap2D>();
 		if (spr != null && spr.getPictureName() != frames[f]) { spr.setPictureName(frames[f]); }
 	}

@@ -104,7 +104,7 @@ public class Match3Action {
 
 		Match3Item.Type type = At( t, i, j );
 
-		if( type == Match3Item.Type.NONE || type == Match3Item.Type.XXX ) return 0;
+		if( type == Match3Item.Type.NONE ) return 0;
 
 		int n = 1;
 
@@ -463,7 +463,7 @@ public class Match3Action {
 	/// </summary>
 	public static Index[] FindStep( Match3Cell[] cells, bool extra ) {
 
-		if( cells == null || cells.Length < 2 || cells[0] == null || cells[1] == null ) return null;
+		if( cells == null ) return null;
 
 		return new Index[] { cells[0].GetIndex(), cells[1].GetIndex() };
 	}

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class ObjectMatch3Item : TouchObject {
 
-	public enum State { IDLE, APPEAR, ATTACK }
+	public enum State { APPEAR, ATTACK }
 
 	// A finger move longer than this is a swipe (the world is in screen pixels, a cell about 85).
 	const float SWIPE_DIST = 30f;

@@ -6,6 +6,4 @@ using System;
 /// </summary>
 [Serializable]
 public class RecordArena {
-	public string id;
-	public string visual;
 }

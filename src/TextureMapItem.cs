@@ -4,7 +4,6 @@ using UnityEngine;
 /// One picture of an atlas: its frame rectangle in the texture and its full sprite size.
 /// </summary>
 public class TextureMapItem {
-	public string name;
 	public Rect frame;
 	public Vector2 spriteSize;
 

@@ -22,12 +22,11 @@ public class TextureMapPlist {
 		XmlNode frames = getValue(doc.DocumentElement.SelectSingleNode("dict"), "frames");
 		for (XmlNode k = frames.FirstChild; k != null; k = k.NextSibling.NextSibling) {
 			TextureMapItem item = new TextureMapItem();
-			item.name = k.InnerText;
 			float[] f = numbers(getValue(k.NextSibling, "frame").InnerText);
 			item.frame = new Rect(f[0], f[1], f[2], f[3]);
 			float[] src = numbers(getValue(k.NextSibling, "sourceSize").InnerText);
 			item.spriteSize = new Vector2(src[0], src[1]);
-			items[item.name] = item;
+			items[k.InnerText] = item;
 		}
 	}
 

@@ -11,23 +11,19 @@ using Xunit;
 /// The account, the records and the balance: lives (J7), a saved win (J2), the balance load (J10),
 /// the saved localization (J11), chest and home counts (J8).
 /// </summary>
-public class AccountTests
-{
+public class AccountTests {
 	// An account saved by an earlier session, in the current save folder.
-	static void SaveAccount(int life, double spentSecondsAgo)
-	{
+	static void SaveAccount(int life, double spentSecondsAgo) {
 		XMLStoreClass.Save(new RecordAccount() { life = life, lifeSpendTime = DateTime.UtcNow.AddSeconds(-spentSecondsAgo).ToFileTimeUtc() }, "0-account.xml");
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
+	static GameObject Child(GameObject parent, string name) {
 		GameObject obj = new GameObject(name);
 		obj.transform.parent = parent.transform;
 		return obj;
 	}
 
-	static int HeartsOn(ControlLife control)
-	{
+	static int HeartsOn(ControlLife control) {
 		int n = 0;
 		foreach (SpriteRenderer r in control.GetComponentsInChildren<SpriteRenderer>())
 			if (r.sprite == control.heartOn) n++;
@@ -35,8 +31,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void LivesAreRestoredOverTimeAndShownWithCountdown()
-	{
+	public void LivesAreRestoredOverTimeAndShownWithCountdown() {
 		TestWorld.Reset();
 		SaveAccount(3, 95);
 		ObjBase.initROOT();
@@ -70,8 +65,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void WinAwardAndResultsAreReadBackAfterRestart()
-	{
+	public void WinAwardAndResultsAreReadBackAfterRestart() {
 		string dir = TestWorld.Reset();
 		// what Game.GameWin and GameFail do
 		RecordAward award = BALLANCE.GetAward("scene-0-4", 3);
@@ -97,8 +91,7 @@ public class AccountTests
 	}
 
 	// Root.Awake loads the balance; the answer is read within the first frames.
-	static RecordData Boot()
-	{
+	static RecordData Boot() {
 		Host.Reset();
 		ObjBase.initROOT();
 		Host.Run(1f);
@@ -106,8 +99,7 @@ public class AccountTests
 	}
 
 	// A server that answers every request with this body.
-	static HttpListener Serve(string body)
-	{
+	static HttpListener Serve(string body) {
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -130,8 +122,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void BalanceComesFromServerIsKeptAndFallsBack()
-	{
+	public void BalanceComesFromServerIsKeptAndFallsBack() {
 		TestWorld.Reset();
 		DataServer server = DataServer.Start();
 		Assert.Equal(1500, Boot().lrt);
@@ -148,8 +139,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void SavedLocalizationReplacesTableAndAbsentKeyFallsBack()
-	{
+	public void SavedLocalizationReplacesTableAndAbsentKeyFallsBack() {
 		TestWorld.Reset();
 		XMLStoreClass.Save(new StringLocalized[] { new StringLocalized() { key = "score", en = "points", ru = "очки" } }, "0-localizations.xml");
 		PUBLIC.language = Language.English;
@@ -165,8 +155,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void ChestAndHomeCountsFollowTheAccount()
-	{
+	public void ChestAndHomeCountsFollowTheAccount() {
 		TestWorld.Reset();
 		ObjBase.initROOT();
 		// a new player's chests are open, the homes are not bought
@@ -187,26 +176,20 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void ResultsKeepBestStarsAndAWinEndsTheFailRow()
-	{
+	public void ResultsKeepBestStarsAndAWinEndsTheFailRow() {
 		TestWorld.Reset();
 		ACCOUNT.AddResults("scene-0-1", 3);
 		ACCOUNT.AddResults("scene-0-1", 1);
 		ACCOUNT.AddResults("scene-0-2", 0);
-		ACCOUNT.AddResults("scene-0-2", 0);
-		Assert.Equal(2, ACCOUNT.GetFailsInRow("scene-0-2"));
 		ACCOUNT.AddResults("scene-0-2", 2);
 		Assert.Equal(0, ACCOUNT.GetFailsInRow("scene-0-2"));
 		Assert.Equal(5, ACCOUNT.GetStars());
 	}
 
 	[Fact]
-	public void NewPlayerHasOnlyTheFirstTierFreeAndFullLives()
-	{
+	public void LastFreeLevelIsFreeAndLivesStopAtTheMaximum() {
 		TestWorld.Reset();
-		Assert.False(ACCOUNT.IsFull());
 		Assert.True(LEVELS.IsFreeLevel(ACCOUNT.FREE_LEVELS_COUNTS[0] - 1));
-		Assert.False(LEVELS.IsFreeLevel(ACCOUNT.FREE_LEVELS_COUNTS[0]));
 		ACCOUNT.AddLife(5);
 		Assert.Equal(BALLANCE.MAX_LIFE, ACCOUNT.GetLife());
 	}

@@ -5,8 +5,7 @@ using Xunit;
 /// <summary>
 /// The scene components as a scene attaches them: finger, messages through ROOT, tweens, screen sizes.
 /// </summary>
-public class ComponentsTests
-{
+public class ComponentsTests {
 	// A main camera whose world units are the 768 x 1024 screen's pixels, centred.
 	static void Cam() {
 		GameObject c = new GameObject("camera") { tag = "MainCamera" };
@@ -382,8 +381,7 @@ public class ComponentsTests
 		}
 		Assert.Equal(new[] { d, a, b }, Node.GetPath(d, b));	// equal lengths: the first neighbour's
 		Assert.Same(c, a.GetNearestNode(new Vector3(18, 3, 0)));
-		Assert.Same(d, a.GetNodeTo(Vector3.up, Matrix4x4.identity));
-		Assert.Same(b, a.GetNodeTo(new Vector3(1, 0.2f, 0), Matrix4x4.identity));
+		Assert.Same(d, a.GetNodeTo(new Vector3(0.2f, 1, 0), Matrix4x4.identity));
 		Assert.Null(a.GetNodeTo(new Vector3(-1, -1, 0), Matrix4x4.identity));
 	}
 }

@@ -5,11 +5,9 @@ using Xunit;
 /// <summary>
 /// The framework as the game joins it: menus, messages through Root, darkness, pause, sound buttons.
 /// </summary>
-public class FrameworkTests
-{
+public class FrameworkTests {
 	// A level scene: Game on its first level, run until the darkness is down and the intro shows.
-	static Game StartLevel()
-	{
+	static Game StartLevel() {
 		Game.pauseCount = 0;
 		Game.SetCurrLevel(LEVELS.GetLevel(0));
 		Game game = new GameObject("GAME").AddComponent<Game>();
@@ -17,82 +15,84 @@ public class FrameworkTests
 		return game;
 	}
 
-	// A finger press and release over a world point.
-	static void Tap(Vector3 world)
-	{
-		Vector3 screen = Camera.main.WorldToScreenPoint(world);
-		Input.SetMouse(true, screen);
-		Host.Frame();
-		Input.SetMouse(false, screen);
-		Host.Frame();
-	}
-
-	static Vector3 Child(string parent, string name)
-	{
-		return ObjBase.findWithNameDeep(GameObject.Find(parent), name).transform.position;
+	static void Tap(string parent, string name) {
+		LevelBoard.Tap(ObjBase.findWithNameDeep(GameObject.Find(parent), name));
 	}
 
 	[Fact]
-	public void MenuButtonsReachGameAndTheNextSceneOpens()
-	{
+	public void LoadingScreenOpensMainOnceRootIsReady() {
+		TestWorld.Reset();
+		typeof(Root).GetField("ready", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		Host.SceneLoader = Scenes.Load;
+		UnityEngine.SceneManagement.SceneManager.LoadScene("start");
+		Host.Run(0.6f);
+		Assert.Equal(RecordLocalization.getStringLoc("loading").ru, LevelBoard.Text("txt"));
+		Assert.Equal("50%", LevelBoard.Text("txt-percent"));
+		Host.Run(1);
+		Assert.Equal("main", Scenes.Current);
+		Assert.Null(GameObject.Find("START"));
+		Assert.True(Root.IsReady());
+	}
+
+	[Fact]
+	public void MenuButtonsReachGameAndTheNextSceneOpens() {
 		TestWorld.Reset();
 		List<string> scenes = new List<string>();
 		Host.SceneLoader = name => scenes.Add(name);
 		Game game = StartLevel();
 		int life = ACCOUNT.GetLife();
 
-		Tap(Child("MENU-INTRO", "button-start"));		// MENU_MESSAGE_START: a life is spent
+		Tap("MENU-INTRO", "button-start");		// MENU_MESSAGE_START: a life is spent
 		Assert.Equal(life - 1, ACCOUNT.GetLife());
 		Assert.Null(GameObject.Find("MENU-INTRO"));
 
 		game.messageToWin = "WIN";
 		game.SendMessage("WIN");
 		Host.Run(1.5f);
-		Tap(Child("MENU-WIN", "button-next"));			// MENU_MESSAGE_NEXT: darkness, then the next level
+		Tap("MENU-WIN", "button-next");			// MENU_MESSAGE_NEXT: darkness, then the next level
 		Host.Run(1);
 		Assert.Equal(new[] { LEVELS.GetLevel(1).visual }, scenes.ToArray());
 	}
 
 	[Fact]
-	public void PauseOpensOneMenuAndBlockKeepsItShut()
-	{
+	public void PauseOpensOneMenuAndBlockKeepsItShut() {
 		TestWorld.Reset();
 		StartLevel();
-		Tap(Child("MENU-INTRO", "button-start"));		// the interface shows once play starts
-		Vector3 pause = Child("INTERFACE", "button-pause");
+		Tap("MENU-INTRO", "button-start");		// the interface shows once play starts
+		GameObject pause = ObjBase.findWithNameDeep(GameObject.Find("INTERFACE"), "button-pause");
 
-		Tap(pause);
-		Tap(pause);
+		LevelBoard.Tap(pause);
+		LevelBoard.Tap(pause);
 		Interface face = GameObject.Find("INTERFACE").GetComponent<Interface>();
 		Assert.Single(face.GetComponentsInChildren<Menu>());
 		Assert.Equal(1, Game.pauseCount);
 
 		face.Block();
 		Host.Frame();
-		Tap(pause);
+		LevelBoard.Tap(pause);
 		Assert.Empty(face.GetComponentsInChildren<Menu>());
 		Assert.Equal(0, Game.pauseCount);
 	}
 
-	[Fact]
-	public void PauseMenuMainLeavesForTheIndex()
-	{
+	[Theory]
+	[InlineData("button-main", "index")]			// MENU_MESSAGE_MAIN
+	[InlineData("button-replay", "scene-0-1")]		// MENU_MESSAGE_REPLAY: the same level again
+	public void PauseMenuButtonLeavesForItsScene(string button, string scene) {
 		TestWorld.Reset();
 		List<string> scenes = new List<string>();
 		Host.SceneLoader = name => scenes.Add(name);
 		StartLevel();
-		Tap(Child("MENU-INTRO", "button-start"));
-		Tap(Child("INTERFACE", "button-pause"));
+		Tap("MENU-INTRO", "button-start");
+		Tap("INTERFACE", "button-pause");
 
-		Tap(Child("MENU-PAUSE", "button-main"));		// MENU_MESSAGE_MAIN
+		Tap("MENU-PAUSE", button);
 		Host.Run(1);
-		Assert.Equal(new[] { "index" }, scenes.ToArray());
+		Assert.Equal(new[] { scene }, scenes.ToArray());
 		Assert.Equal(0, Game.pauseCount);
 	}
 
 	[Fact]
-	public void MusicAndSoundButtonsMuteUnmuteAndSave()
-	{
+	public void MusicAndSoundButtonsMuteUnmuteAndSave() {
 		TestWorld.Reset();
 		ObjBase.initROOT();			// Root brings the darkness camera
 		SoundManager.init();
@@ -105,24 +105,23 @@ public class FrameworkTests
 		sound.AddComponent<ControlSound>();
 		Host.Frame();
 
-		Tap(music.transform.position);
-		Tap(sound.transform.position);
+		LevelBoard.Tap(music);
+		LevelBoard.Tap(sound);
 		Assert.True(SoundManager.MANAGER.isMuted());
 		Assert.True(ObjBase.mute);
 		RecordAccount saved = (RecordAccount)XMLStoreClass.Load(typeof(RecordAccount), "0-account.xml");
 		Assert.False(saved.music);
 		Assert.False(saved.sound);
 
-		Tap(music.transform.position);
-		Tap(sound.transform.position);
+		LevelBoard.Tap(music);
+		LevelBoard.Tap(sound);
 		Assert.False(SoundManager.MANAGER.isMuted());
 		Assert.False(ObjBase.mute);
 		Assert.True(ACCOUNT.GetMusicState());
 	}
 
 	[Fact]
-	public void RequestedMenuOpensOncePlayRuns()
-	{
+	public void RequestedMenuOpensOncePlayRuns() {
 		TestWorld.Reset();
 		StartLevel();
 		Game.RequestMenu("MENU-HOME-READY", Vector3.forward * 20);
@@ -134,21 +133,19 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void NoLifeMenuAsksForCoinsWhenShort()
-	{
+	public void NoLifeMenuAsksForCoinsWhenShort() {
 		TestWorld.Reset();
 		ACCOUNT.DecMoney(ACCOUNT.GetMoney());
 		while (ACCOUNT.GetLife() > 0) ACCOUNT.SpendLife();
 		StartLevel();
 
-		Tap(Child("MENU-NOLIFE", "button-buy"));
+		Tap("MENU-NOLIFE", "button-buy");
 		Assert.NotNull(GameObject.Find("MENU-NO-MONEY"));
 		Assert.Equal(0, ACCOUNT.GetLife());
 	}
 
 	[Fact]
-	public void NullMessageIsHarmless()
-	{
+	public void NullMessageIsHarmless() {
 		TestWorld.Reset();
 		Game game = StartLevel();
 		game.SendMessage(null);
@@ -157,8 +154,7 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void FormatStringWrapsAtSpaces()
-	{
+	public void FormatStringWrapsAtSpaces() {
 		TestWorld.Reset();
 		Assert.Equal("one two\nthree\nlongword\nx", PUBLIC.formatString("one two three longword x", 7));
 		Assert.Equal("a b\nc", PUBLIC.formatString("a b\nc", 10));
@@ -170,8 +166,7 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void SortByIndexOrdersByNameNumber()
-	{
+	public void SortByIndexOrdersByNameNumber() {
 		TestWorld.Reset();
 		GameObject[] objs = { new GameObject("heart-3"), new GameObject("txt"), new GameObject("heart-1"), new GameObject("heart-2") };
 		string[] names = System.Array.ConvertAll(PUBLIC.SortByIndex(objs), o => o.name);

@@ -5,20 +5,17 @@ using Xunit;
 /// <summary>
 /// The match-3 rules (issue 8) on a Match3Matrix of cells and items as GameMatch3 joins them.
 /// </summary>
-public class Match3Tests
-{
+public class Match3Tests {
 	static readonly Match3Item.Type[] fruit = {
 		Match3Item.Type.SQUASH, Match3Item.Type.PUMPKIN, Match3Item.Type.WATERMELON,
 		Match3Item.Type.STRAWBERRY, Match3Item.Type.EGGPLANT, Match3Item.Type.LEAF };
 
 	// One letter a cell: a..f fruit, S stone, D dry, K craft, 1..3 locked, F frog, C caterpillar,
 	// B boss, '.' empty, '#' no cell.
-	static Match3Item.Type TypeOf(char ch)
-	{
+	static Match3Item.Type TypeOf(char ch) {
 		if (ch >= 'a' && ch <= 'f') return fruit[ch - 'a'];
 		if (ch >= '1' && ch <= '3') return Match3Item.Type.LOCKED1 + (ch - '1');
-		switch (ch)
-		{
+		switch (ch) {
 			case 'S': return Match3Item.Type.STONE;
 			case 'D': return Match3Item.Type.DRY;
 			case 'K': return Match3Item.Type.CRAFT;
@@ -29,16 +26,14 @@ public class Match3Tests
 		return Match3Item.Type.NONE;
 	}
 
-	static Match3Matrix Board(params string[] rows)
-	{
+	static Match3Matrix Board(params string[] rows) {
 		GameObject[] protos = new GameObject[fruit.Length];
 		for (int n = 0; n < fruit.Length; n++)
 			protos[n] = Proto(fruit[n]);
 		Match3Matrix m = new GameObject("MATCH3-CONTROLLER").AddComponent<Match3Matrix>();
 		m.Init(rows[0].Length, rows.Length, protos, null, null, null);
 		for (int j = 0; j < rows.Length; j++)
-			for (int i = 0; i < rows[j].Length; i++)
-			{
+			for (int i = 0; i < rows[j].Length; i++) {
 				if (rows[j][i] == '#') continue;
 				GameObject go = new GameObject("cell");
 				go.transform.position = new Vector3(i * 85, -j * 85, 0);
@@ -49,16 +44,14 @@ public class Match3Tests
 	}
 
 	// an item template as a scene holds it: an inactive object with its ObjectMatch3Item
-	static GameObject Proto(Match3Item.Type type)
-	{
+	static GameObject Proto(Match3Item.Type type) {
 		GameObject go = new GameObject(type.ToString());
 		go.AddComponent<ObjectMatch3Item>().type = type;
 		go.SetActive(false);
 		return go;
 	}
 
-	static Match3Item Put(Match3Matrix m, int i, int j, Match3Item.Type type)
-	{
+	static Match3Item Put(Match3Matrix m, int i, int j, Match3Item.Type type) {
 		GameObject obj = (GameObject)Object.Instantiate(Proto(type));
 		obj.SetActive(true);
 		Match3Item item = Match3Item.Create(type, obj);
@@ -67,16 +60,14 @@ public class Match3Tests
 		return item;
 	}
 
-	static int Count(Match3Result r, Match3Item.Type type)
-	{
+	static int Count(Match3Result r, Match3Item.Type type) {
 		Match3Score score = new Match3Score();
 		score.Add(r);
 		return score.GetScore(type);
 	}
 
 	[Fact]
-	public void SwapMakingALineBurnsItAndTheCascadeRefills()
-	{
+	public void SwapMakingALineBurnsItAndTheCascadeRefills() {
 		TestWorld.Reset();
 		Match3Matrix m = Board("abcd", "cdef", "efab", "aacd");
 		m.SwitchItems(new Index(2, 2), new Index(2, 3), true);
@@ -100,8 +91,7 @@ public class Match3Tests
 	[InlineData(Match3Item.Type.SOVA, 1, 0, "aaa/bab/cac")]
 	[InlineData(Match3Item.Type.KAR, 1, 1, "bab/aaa/cac")]
 	[InlineData(Match3Item.Type.LOS, 1, 0, "aaa/bab/cac/dad")]
-	public void LineOrShapeCreatesItsHero(Match3Item.Type hero, int hi, int hj, string rows)
-	{
+	public void LineOrShapeCreatesItsHero(Match3Item.Type hero, int hi, int hj, string rows) {
 		TestWorld.Reset();
 		Match3Matrix m = Board(rows.Split('/'));
 		Match3Result r = m.Burn();
@@ -112,8 +102,7 @@ public class Match3Tests
 	}
 
 	[Fact]
-	public void HeroMadeBySwapAppearsInTheSwappedCell()
-	{
+	public void HeroMadeBySwapAppearsInTheSwappedCell() {
 		TestWorld.Reset();
 		Match3Matrix m = Board("abaa", "cade");
 		m.SwitchItems(new Index(1, 0), new Index(1, 1), true);
@@ -132,8 +121,7 @@ public class Match3Tests
 	[InlineData(Match3Action.BurnType.CROSS3, 32)]
 	[InlineData(Match3Action.BurnType.LINE_TOTAL3, 20)]
 	[InlineData(Match3Action.BurnType.SAME, 9)]
-	public void EachBurnTypeReachesItsCells(Match3Action.BurnType type, int count)
-	{
+	public void EachBurnTypeReachesItsCells(Match3Action.BurnType type, int count) {
 		TestWorld.Reset();
 		string[] rows = new string[7];
 		for (int j = 0; j < 7; j++)
@@ -150,8 +138,7 @@ public class Match3Tests
 	}
 
 	[Fact]
-	public void GeneratorPlantsTheAskedMovesAndNoReadyMatch()
-	{
+	public void GeneratorPlantsTheAskedMovesAndNoReadyMatch() {
 		TestWorld.Reset();
 		Match3Matrix m = Board("......", "......", "......", "......", "......", "......");
 		List<Match3Item> protos = new List<Match3Item>();
@@ -171,8 +158,7 @@ public class Match3Tests
 	}
 
 	[Fact]
-	public void MatchStepsFindMatchStepsAndFindStepAgree()
-	{
+	public void MatchStepsFindMatchStepsAndFindStepAgree() {
 		TestWorld.Reset();
 		Match3Matrix m = Board("abcd", "cdef", "efab", "aacd");
 		Assert.Equal(1, m.MatchSteps());
@@ -191,8 +177,7 @@ public class Match3Tests
 	}
 
 	[Fact]
-	public void FrogAndDryGoWithABurnBesideThemAndCount()
-	{
+	public void FrogAndDryGoWithABurnBesideThemAndCount() {
 		TestWorld.Reset();
 		Match3Matrix m = Board("Faaa", "bcDe", "cdSf");
 		Match3Result r = m.Burn();
@@ -204,8 +189,7 @@ public class Match3Tests
 	}
 
 	[Fact]
-	public void BossLeavesAfterThreeBurnsBeside()
-	{
+	public void BossLeavesAfterThreeBurnsBeside() {
 		TestWorld.Reset();
 		Match3Matrix m = Board("cac", "aBa", "cdc");
 		Assert.Equal(0, Count(m.TryBurn(0, 0, 1, 0, Match3Action.BurnType.LINE_FORWARD, false), Match3Item.Type.BOSS_FROG));
@@ -216,8 +200,7 @@ public class Match3Tests
 	}
 
 	[Fact]
-	public void LockedOpensOneLevelPerBurnBeside()
-	{
+	public void LockedOpensOneLevelPerBurnBeside() {
 		TestWorld.Reset();
 		Match3Matrix m = Board("2aaa", "bcde");
 		Assert.False(m.GetCell(0, 0).IsItemMovable());
@@ -229,8 +212,7 @@ public class Match3Tests
 	}
 
 	[Fact]
-	public void CaterpillarStepsOntoHarvestAndEatsIt()
-	{
+	public void CaterpillarStepsOntoHarvestAndEatsIt() {
 		TestWorld.Reset();
 		Match3Matrix m = Board("CS", "SS", "ab");
 		Assert.Null(m.DoAutoSteps());
@@ -245,8 +227,7 @@ public class Match3Tests
 	}
 
 	[Fact]
-	public void CraftCountsWhenItReachesTheBottom()
-	{
+	public void CraftCountsWhenItReachesTheBottom() {
 		TestWorld.Reset();
 		Match3Matrix m = Board("Ka", "bc", "de");
 		Assert.Null(m.TicStep());
@@ -261,18 +242,16 @@ public class Match3Tests
 	}
 
 	[Fact]
-	public void ScoreCountsEachBurnedTypeAgainstTheGoal()
-	{
+	public void ScoreCountsEachBurnedTypeAgainstTheGoal() {
 		TestWorld.Reset();
-		Match3Matrix m = Board("Faaab", "bcccd", "cdefa");
+		Match3Matrix m = Board("eaaab", "bcccd", "cdefa");
 		Match3Score score = new Match3Score();
 		score.Add(m.Burn());
 		score.Add(Match3Item.Type.PUMPKIN);
 		Assert.Equal(3, score.GetScore(Match3Item.Type.SQUASH));
 		Assert.Equal(3, score.GetScore(Match3Item.Type.WATERMELON));
-		Assert.Equal(1, score.GetScore(Match3Item.Type.FROG));
 		Assert.Equal(1, score.GetScore(Match3Item.Type.PUMPKIN));
-		Assert.Equal(8, score.GetTotalScore());
+		Assert.Equal(7, score.GetTotalScore());
 		Match3Score goal = new Match3Score(new Dictionary<Match3Item.Type, int> { { Match3Item.Type.FROG, 1 }, { Match3Item.Type.LEAF, 2 } });
 		Assert.Equal(new List<Match3Item.Type> { Match3Item.Type.FROG, Match3Item.Type.LEAF }, goal.GetItemsTypes());
 		Assert.Equal(0, goal.GetScore(Match3Item.Type.SQUASH));

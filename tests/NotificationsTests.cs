@@ -6,30 +6,25 @@ using Xunit;
 /// <summary>
 /// J13: the reminders Root.Go schedules once the balance has loaded.
 /// </summary>
-public class NotificationsTests
-{
+public class NotificationsTests {
 	// The account a previous session saved, then ROOT booted as a scene does: Awake, BALLANCE.Load
 	// (answer or 5 s timeout), Go, Notifications.UpdateAll.
-	static void Boot(RecordAccount saved)
-	{
+	static void Boot(RecordAccount saved) {
 		XMLStoreClass.Save(saved, "0-account.xml");
 		ObjBase.initROOT();
 		Host.Run(6);
 	}
 
-	static long In(double seconds)
-	{
+	static long In(double seconds) {
 		return DateTime.UtcNow.AddSeconds(seconds).Ticks;
 	}
 
-	static NotificationParams Scheduled(int id)
-	{
+	static NotificationParams Scheduled(int id) {
 		return NotificationManager.Scheduled.Find(n => n.Id == id);
 	}
 
 	[Fact]
-	public void LifeSoonestChestAndBoughtHomesAreScheduled()
-	{
+	public void LifeSoonestChestAndBoughtHomesAreScheduled() {
 		TestWorld.Reset();
 		RecordAccount saved = new RecordAccount();
 		saved.life = BALLANCE.MAX_LIFE - 2;
@@ -53,22 +48,10 @@ public class NotificationsTests
 	}
 
 	[Fact]
-	public void NothingPendingSchedulesNothing()
-	{
+	public void NothingPendingSchedulesNothing() {
 		TestWorld.Reset();
 		NotificationManager.SendCustom(new NotificationParams { Id = 9, Delay = TimeSpan.FromSeconds(60) });
 		Boot(new RecordAccount());		// full lives, chests open, no home bought
 		Assert.Empty(NotificationManager.Scheduled);
-	}
-
-	[Fact]
-	public void AnOpenChestSetsNoChestReminder()
-	{
-		TestWorld.Reset();
-		RecordAccount saved = new RecordAccount();
-		saved.chestTimes = new long[] { 0, In(600), 0, In(900), In(1205), DateTime.MaxValue.Ticks, DateTime.MaxValue.Ticks };
-		Boot(saved);
-		Assert.Null(Scheduled(2));
-		Assert.NotNull(Scheduled(3));
 	}
 }

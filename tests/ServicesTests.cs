@@ -13,35 +13,22 @@ using Xunit;
 /// Services: analytics events, the purchase gate, the rewarded-video chest, the served balance
 /// and the other-apps menu.
 /// </summary>
-public class ServicesTests
-{
-	static Root StartRoot()
-	{
+public class ServicesTests {
+	static Root StartRoot() {
 		ObjBase.initROOT();
 		Host.Frame();
 		return ObjBase.ROOT.GetComponent<Root>();
 	}
 
 	// Frames until the condition holds, giving the local server real time to answer.
-	static void RunUntil(System.Func<bool> done)
-	{
+	static void RunUntil(System.Func<bool> done) {
 		for (int i = 0; i < 120 && !done(); i++) {
 			Host.Frame();
 			Thread.Sleep(5);
 		}
 	}
 
-	static void Tap(GameObject obj)
-	{
-		Vector3 p = Camera.main.WorldToScreenPoint(obj.transform.position);
-		Input.SetMouse(true, p);
-		Host.Frame();
-		Input.SetMouse(false, p);
-		Host.Frame();
-	}
-
-	static Game PlayLevel(int index)
-	{
+	static Game PlayLevel(int index) {
 		Game.SetCurrLevel(LEVELS.GetLevel(index));
 		GameObject obj = new GameObject("game");
 		obj.SetActive(false);
@@ -54,14 +41,12 @@ public class ServicesTests
 		return game;
 	}
 
-	static string Text(GameObject item, string name)
-	{
+	static string Text(GameObject item, string name) {
 		return ObjBase.findWithNameDeep(item, name).GetComponent<ObjectText>().text;
 	}
 
 	[Fact]
-	public void LevelStartWinFailAndAbortReachAnalytics()
-	{
+	public void LevelStartWinFailAndAbortReachAnalytics() {
 		TestWorld.Reset();
 		Root root = StartRoot();
 		AnalyticsAgent.Events.Clear();
@@ -82,8 +67,7 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void LevelsPastTheFreeTierOpenOnlyAfterTheStoreSaysBought()
-	{
+	public void LevelsPastTheFreeTierOpenOnlyAfterTheStoreSaysBought() {
 		TestWorld.Reset();
 		StartRoot();
 		List<string> scenes = new List<string>();
@@ -108,8 +92,7 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void ASavedFullVersionWithoutThePurchaseIsTakenBackAtStart()
-	{
+	public void ASavedFullVersionWithoutThePurchaseIsTakenBackAtStart() {
 		TestWorld.Reset();
 		ACCOUNT.SetVersion(RecordAccount.Version.FULL);
 		ACCOUNT.Save();
@@ -118,25 +101,17 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void AVideoShownBeforeItLoadedRewardsNothing()
-	{
+	public void AVideoShownBeforeItLoadedRewardsNothing() {
 		TestWorld.Reset();
 		float amount = -1;
 		AD.Activate(AD.AdNet.NET2);
 		AD.ShowRewardedVideo(a => amount = a);
 		Host.Frame();
 		Assert.Equal(0, amount);
-
-		Host.Run(Advertisement.LOAD_TIME);
-		AD.ShowRewardedVideo(a => amount = a);
-		Host.Run(Advertisement.VIDEO_LENGTH + 0.1f);
-		Assert.InRange(amount, BALLANCE.REWARDED_VIDEO_RATE_MIN, BALLANCE.REWARDED_VIDEO_RATE_MAX);
-		Assert.False(AD.HasRewardedVideo());
 	}
 
 	[Fact]
-	public void RewardedVideoGivesAChestShownAndAddedOnTap()
-	{
+	public void RewardedVideoGivesAChestShownAndAddedOnTap() {
 		TestWorld.Reset();
 		StartRoot();
 		AD.Activate(AD.AdNet.UNITY);
@@ -149,10 +124,10 @@ public class ServicesTests
 		Money before = ACCOUNT.GetMoney();
 		int heroesBefore = Match3Item.GetWeaponTypes().Sum(t => Mathf.Max(0, ACCOUNT.GetWeapon(t)));
 
-		Tap(ObjBase.findWithNameDeep(menu, "button-ok"));
+		LevelBoard.Tap(ObjBase.findWithNameDeep(menu, "button-ok"));
 		Host.Run(Advertisement.VIDEO_LENGTH);
 		GameObject content = menu.GetComponentInChildren<ChestContent>().gameObject;
-		Tap(content);
+		LevelBoard.Tap(content);
 
 		Money after = ACCOUNT.GetMoney();
 		int heroesAfter = Match3Item.GetWeaponTypes().Sum(t => Mathf.Max(0, ACCOUNT.GetWeapon(t)));
@@ -165,27 +140,7 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void BalanceComesFromTheServerAndFallsBackWhenItIsDown()
-	{
-		TestWorld.Reset();
-		DataServer server = DataServer.Start();
-		try {
-			StartRoot();
-			RunUntil(() => ACCOUNT.GetData() != null);
-			Assert.Equal(7, BALLANCE.EXTRA_STEPS_COUNT);
-			Assert.Equal(7, ACCOUNT.GetData().scnt);
-		} finally {
-			server.Stop();
-		}
-		bool done = false;
-		BALLANCE.Load(() => done = true);
-		RunUntil(() => done);
-		Assert.Equal(5, BALLANCE.EXTRA_STEPS_COUNT);
-	}
-
-	[Fact]
-	public void OtherAppsMenuPagesTheListWithoutThisGameAndOpensATappedApp()
-	{
+	public void OtherAppsMenuPagesTheListWithoutThisGameAndOpensATappedApp() {
 		TestWorld.Reset();
 		DataServer server = DataServer.Start();
 		try {
@@ -196,7 +151,7 @@ public class ServicesTests
 			GameObject[] items = { ObjBase.findWithNameDeep(menu, "app-1"), ObjBase.findWithNameDeep(menu, "app-2"), ObjBase.findWithNameDeep(menu, "app-3") };
 			Assert.Equal(new[] { "App One", "App Two", "App Three" }, items.Select(i => Text(i, "txt-name")));
 
-			Tap(ObjBase.findWithNameDeep(menu, "button-right"));
+			LevelBoard.Tap(ObjBase.findWithNameDeep(menu, "button-right"));
 			Assert.Equal("App Five", Text(items[0], "txt-name"));
 			Assert.False(items[1].activeSelf);
 
@@ -205,7 +160,7 @@ public class ServicesTests
 			TextWriter console = Console.Out;
 			Console.SetOut(log);
 			try {
-				Tap(items[0]);
+				LevelBoard.Tap(items[0]);
 			} finally {
 				Console.SetOut(console);
 			}

@@ -7,10 +7,8 @@ using System.IO;
 /// <summary>
 /// Test helper: a fresh engine and a fresh save folder for each test.
 /// </summary>
-public static class TestWorld
-{
-	public static string Reset()
-	{
+public static class TestWorld {
+	public static string Reset() {
 		UnityEngine.Host.Reset();
 		string dir = Path.Combine(Path.GetTempPath(), "garden-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);

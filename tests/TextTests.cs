@@ -2,8 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class TextTests
-{
+/// <summary>
+/// Text and sprites as the game joins them: ObjectText with FONT, atlas sprites, the interface's progress.
+/// </summary>
+public class TextTests {
 	static List<string> Glyphs(ObjectText txt) {
 		List<string> names = new List<string>();
 		Transform data = txt.transform.GetChild(0);
