@@ -133,7 +133,7 @@ public class FrameworkTests {
 	}
 
 	[Fact]
-	public void NoLifeMenuAsksForCoinsWhenShort() {
+	public void NoLifeMenuBuysLivesForCoinsOrAsksForThem() {
 		TestWorld.Reset();
 		ACCOUNT.DecMoney(ACCOUNT.GetMoney());
 		while (ACCOUNT.GetLife() > 0) ACCOUNT.SpendLife();
@@ -142,6 +142,14 @@ public class FrameworkTests {
 		Tap("MENU-NOLIFE", "button-buy");
 		Assert.NotNull(GameObject.Find("MENU-NO-MONEY"));
 		Assert.Equal(0, ACCOUNT.GetLife());
+
+		Tap("MENU-NO-MONEY", "button-close");
+		ACCOUNT.AddChest(new RecordChest { money = new Money { ingame = BALLANCE.LIFE_COST + 1 } });
+		Tap("MENU-NOLIFE", "button-buy");			// enough coins: lives bought, the intro opens
+		Host.Run(1);
+		Assert.Equal(BALLANCE.MAX_LIFE, ACCOUNT.GetLife());
+		Assert.Equal(1, ACCOUNT.GetMoney().ingame);
+		Assert.NotNull(GameObject.Find("MENU-INTRO"));
 	}
 
 	[Fact]
