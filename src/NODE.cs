@@ -397,6 +397,10 @@ public class Node {
 				Debug.Log("OVERFLOW!");
 				return null;
 			}
+			// A dead end that is not the target is no path.
+			if(nodeFrom.nodes == null) {
+				return null;
+			}
 			if(nodeFrom.nodes != null) {
 				tmp++;
 				List<Node> arr = null;
@@ -411,8 +415,7 @@ public class Node {
 						}
 					}
 				}
-				// No neighbour reaches the target, so this branch fails; a node with null nodes
-				// instead returns only itself.
+				// No neighbour reaches the target, so this branch fails.
 				if(arr == null) {
 					return null;
 				}

@@ -53,9 +53,8 @@ public class ObjectFall : TouchObject {
 
          if( killOutside ) {
             Vector2 screenPoint = (Vector2)Camera.main.WorldToScreenPoint( transform.position );
-            // Both axes must be out of range at once, so the object is deleted only when it is off
-            // a corner.
-            if( Mathf.Abs(screenPoint.x) > Screen.width / 2 && Mathf.Abs(screenPoint.y) > Screen.height / 2 ) {
+            // Screen points run from the bottom-left corner; past any edge the object is deleted.
+            if( screenPoint.x < 0 || screenPoint.x > Screen.width || screenPoint.y < 0 || screenPoint.y > Screen.height ) {
                Delete();
             }
          } else if( lifeTime > 0f && startTime > 0f && Time.time - startTime >= lifeTime ) {

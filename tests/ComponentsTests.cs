@@ -87,6 +87,17 @@ public class ComponentsTests {
 	}
 
 	[Fact]
+	public void FallKillOutsideDeletesPastAnyEdgeOnly() {
+		TestWorld.Reset();
+		Cam();
+		ObjectFall seen = Box("seen", 300, 400).AddComponent<ObjectFall>(), gone = Box("gone", -1000, 0).AddComponent<ObjectFall>();
+		seen.killOutside = gone.killOutside = true;
+		Host.Run(0.2f);
+		Assert.False(seen == null);
+		Assert.True(gone == null);
+	}
+
+	[Fact]
 	public void MessageReparentsFreezesDestroysAndFades() {
 		TestWorld.Reset();
 		ObjBase.initROOT();
@@ -383,5 +394,9 @@ public class ComponentsTests {
 		Assert.Same(c, a.GetNearestNode(new Vector3(18, 3, 0)));
 		Assert.Same(d, a.GetNodeTo(new Vector3(0.2f, 1, 0), Matrix4x4.identity));
 		Assert.Null(a.GetNodeTo(new Vector3(-1, -1, 0), Matrix4x4.identity));
+		Node h = new Node(Vector3.zero, "h"), i = new Node(Vector3.up, "i"), j = new Node(Vector3.right, "j"), k = new Node(Vector3.one, "k");
+		h.addNodes(new[] { i, j });
+		j.addNode(k);
+		Assert.Equal(new[] { h, j, k }, Node.GetPath(h, k));	// past the dead end i
 	}
 }
