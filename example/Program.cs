@@ -138,7 +138,7 @@ public static class Program
 
 	/// <summary>
 	/// The screen as text: the board (its dump and the types on it), each text, the buttons to tap
-	/// and the open menu.
+	/// (dimmed ones marked) and the open menu.
 	/// </summary>
 	static void PrintScreen()
 	{
@@ -162,8 +162,10 @@ public static class Program
 		List<string> buttons = new List<string>(), menus = new List<string>();
 		foreach (TouchObject t in All<TouchObject>()) {
 			Collider c = t.GetComponent<Collider>();
-			if (!(t is ObjectMatch3Item) && c != null && c.enabled && !buttons.Contains(t.name))
-				buttons.Add(t.name);
+			SpriteRenderer r = t.GetComponent<SpriteRenderer>();
+			string name = t.name + (r != null && r.color.a < 1 ? "(dim)" : "");	// a button shown off
+			if (!(t is ObjectMatch3Item) && c != null && c.enabled && !buttons.Contains(name))
+				buttons.Add(name);
 		}
 		foreach (Menu menu in All<Menu>())
 			menus.Add(menu.name);

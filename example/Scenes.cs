@@ -62,13 +62,15 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// ROOT (once: it outlives scenes), lives and coins, and a cell per level whose tap opens it.
+	/// ROOT (once: it outlives scenes) and the level select (GameIndex): lives, coins, score, stars,
+	/// chests and homes, a cell per level, the music, sound, language and other-apps buttons.
 	/// </summary>
 	static void LevelSelect()
 	{
 		if (ObjBase.ROOT == null)
 			new GameObject("ROOT").AddComponent<Root>();
 		GameObject scene = new GameObject("LEVEL-SELECT");
+		scene.AddComponent<GameIndex>().interfaceOn = false;
 		GameObject lives = Child(scene, "LIVES", -250, 470);
 		for (int i = 1; i <= BALLANCE.MAX_LIFE; i++)
 			Child(lives, "heart" + i, i * 40, 0).AddComponent<SpriteRenderer>();
@@ -76,26 +78,45 @@ public static class Scenes
 		ControlLife life = lives.AddComponent<ControlLife>();
 		life.heartOn = new Sprite();
 		life.heartOff = new Sprite();
-		GameObject coins = Child(scene, "COINS", 250, 470);
-		Text(coins, "txt", 0, 0, "");
-		coins.AddComponent<ControlMoney>();
-		RecordLevel[] levels = LEVELS.GetLevels();
-		for (int n = 0; n < levels.Length; n++) {
-			if (levels[n] == null)
-				continue;
-			GameObject cell = Child(scene, "level-" + (n + 1), (n % 5 - 2) * 130, 380 - (n / 5) * 90);
-			cell.AddComponent<BoxCollider>().size = new Vector3(110, 80, 1);
+		Counter(scene, "COINS", 250, 470).AddComponent<ControlMoney>();
+		Counter(scene, "SCORE", -250, 380).AddComponent<ControlScore>();
+		Counter(scene, "STARS", 250, 380).AddComponent<ControlStars>();
+		Chest(Counter(scene, "CHEST", -250, -250), "chest").AddComponent<ControlChest>();
+		Chest(Counter(scene, "HOME", 250, -250), "home").AddComponent<ControlHome>();
+		for (int n = 0; n < LEVELS.GetLevelsCount(); n++) {
+			GameObject cell = Child(scene, "level-" + (n + 1), (n % 10 - 4.5f) * 72, 300 - (n / 10) * 80);
+			cell.AddComponent<BoxCollider>().size = new Vector3(64, 64, 1);
 			ObjectCell oc = cell.AddComponent<ObjectCell>();
 			oc.cellObject = Child(cell, "cell", 0, 0);
 			oc.cellObject.AddComponent<SpriteRenderer>();
 			oc.txtObject = Text(cell, "txt", 0, 0, "").gameObject;
 			oc.starsObjects = new GameObject[3];
 			for (int s = 0; s < 3; s++) {
-				oc.starsObjects[s] = Child(cell, "star-" + (s + 1), (s - 1) * 30, -30);
+				oc.starsObjects[s] = Child(cell, "star-" + (s + 1), (s - 1) * 20, -25);
 				oc.starsObjects[s].AddComponent<SpriteRenderer>();
 			}
-			oc.Init(levels[n], id => ObjBase.ROOT.GetComponent<Root>().MessageManager(Game.MESSAGE_OPEN_GAME + ":" + id));
 		}
+		Button(scene, "button-music", -310, "").AddComponent<ControlMusic>();
+		Button(scene, "button-sound", -155, "").AddComponent<ControlSound>();
+		Button(scene, "button-ru", 0, "").AddComponent<ControlLanguage>().language = Language.Russian;
+		Button(scene, "button-en", 155, "").AddComponent<ControlLanguage>().language = Language.English;
+		Button(scene, "button-others", 310, "");
+	}
+
+	// A counter: its number in txt.
+	static GameObject Counter(GameObject parent, string name, float x, float y)
+	{
+		GameObject counter = Child(parent, name, x, y);
+		Text(counter, "txt", 0, 0, "");
+		return counter;
+	}
+
+	// A tappable counter with its looping picture.
+	static GameObject Chest(GameObject counter, string picture)
+	{
+		counter.AddComponent<BoxCollider>().size = new Vector3(150, 150, 1);
+		Child(counter, picture, 0, 40).AddComponent<Animation>().clip = new AnimationClip() { name = "pulse" };
+		return counter;
 	}
 
 	/// <summary>
@@ -181,23 +202,26 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// Scenes no class of the game drives (homes, purchase-*): empty but for a way back to the
-	/// level select; "other-apps" holds the other-apps menu.
+	/// Scenes whose content is not in the game's code (homes, purchase-*): a Game and a way back to
+	/// the level select (the Game closes the scene on it); "other-apps" holds the other-apps menu.
 	/// </summary>
 	static void Other(string name)
 	{
 		GameObject scene = new GameObject(name.ToUpper());
+		scene.AddComponent<Game>().interfaceOn = false;
 		if (name == "other-apps")
 			Object.Instantiate(Resources.Load("MENU-OTHER-APPS")).name = "MENU-OTHER-APPS";
-		Button(scene, "button-back", 0, Game.MESSAGE_MAIN_MENU);
+		Button(scene, "button-back", 0, Menu.MENU_MESSAGE_MAIN);
 	}
 
-	static void Button(GameObject parent, string name, float x, string message)
+	static GameObject Button(GameObject parent, string name, float x, string message)
 	{
 		GameObject button = Child(parent, name, x, -400);
 		button.AddComponent<BoxCollider>().size = new Vector3(150, 100, 1);
+		button.AddComponent<SpriteRenderer>();
 		if (message.Length > 0)
 			button.AddComponent<TouchObject>().onTapMessage = message;
+		return button;
 	}
 
 	static ObjectText Text(GameObject parent, string name, float x, float y, string text)

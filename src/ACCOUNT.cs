@@ -49,7 +49,11 @@ public class ACCOUNT {
 			AddWeapon(award.person, 1);
 	}
 
+	/// <summary>
+	/// A taken chest opens again after its type's time.
+	/// </summary>
 	public static void AddChest(RecordChest chest) {
+		Get().chestTimes[(int)chest.type] = DateTime.UtcNow.AddSeconds(BALLANCE.GetChestOpenTimeMax(chest.type)).Ticks;
 		Get().money = Get().money.Add(chest.money);
 		if (chest.personType != Match3Item.Type.NONE)
 			AddWeapon(chest.personType, 1);

@@ -249,13 +249,13 @@ public class Game : ObjBase
 		startTime = Time.time;
 		// pauseTime is reset as well, so an earlier pause cannot shift the new start time.
 		pauseTime = Time.time;
-		started = true;
 		if (interfaceOn)
 		{
-			// A life is spent only when the interface is on.
+			// A level plays only when the interface is on: it starts, spends a life and is logged.
+			started = true;
 			ACCOUNT.SpendLife();
+			FLURRY.levelStart(currLevel);
 		}
-		FLURRY.levelStart(currLevel);
 		
 		if (interFace != null)
 		{

@@ -157,22 +157,20 @@ public class AccountTests {
 	[Fact]
 	public void ChestAndHomeCountsFollowTheAccount() {
 		TestWorld.Reset();
-		ObjBase.initROOT();
+		GameObject home = LevelBoard.LevelSelect("HOME");
 		// a new player's chests are open, the homes are not bought
-		Assert.Equal(3, ChestManager.GetOpenChestsCount());
-		Assert.Equal(DateTime.MaxValue, ACCOUNT.GetChestOpenTime(RecordChest.Type.EZHIK));
+		Assert.Equal("3", LevelBoard.Text("CHEST"));
+		Assert.Equal(" ", LevelBoard.Text("HOME"));
 
-		GameObject obj = new GameObject("control-home");
-		ObjectText txt = Child(obj, "txt").AddComponent<ObjectText>();
-		Child(obj, "home").AddComponent<Animation>().clip = new AnimationClip() { name = "pulse" };
-		obj.AddComponent<ControlHome>();
-		Host.Frame();
-		Assert.Equal(" ", txt.text);
-
-		// a chest brings the cubes Ezhik's home costs (MenuRewardedVideo adds it)
+		// a chest brings the cubes Ezhik's home costs (MenuRewardedVideo adds it): the level select asks for the ready menu
 		ACCOUNT.AddChest(new RecordChest() { type = RecordChest.Type.SILVER, money = BALLANCE.GetHomeCost(RecordChest.Type.EZHIK) });
 		Host.Run(1.1f);
-		Assert.Equal("1", txt.text);
+		Assert.Equal("1", LevelBoard.Text("HOME"));
+		Assert.NotNull(GameObject.Find("MENU-HOME-READY"));
+
+		LevelBoard.Tap(home);
+		Host.Run(1);
+		Assert.Equal("homes", Scenes.Current);
 	}
 
 	[Fact]

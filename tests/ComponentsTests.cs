@@ -278,18 +278,13 @@ public class ComponentsTests {
 	[Fact]
 	public void LanguageButtonSwitchesAndSaves() {
 		TestWorld.Reset();
-		Cam();
-		PUBLIC.language = Language.Russian;
-		ControlLanguage en = Box("en", -200, 0).AddComponent<ControlLanguage>();
-		en.language = Language.English;
-		ControlLanguage ru = Box("ru", 200, 0).AddComponent<ControlLanguage>();
-		ru.language = Language.Russian;
-		Host.Frame();
-		Tap(-200, 0);
+		GameObject en = LevelBoard.LevelSelect("button-en");
+		LevelBoard.Tap(en);
 		Host.Frame();
 		Assert.Equal(Language.English, PUBLIC.language);
-		Assert.Equal(1f, Alpha(en.gameObject));
-		Assert.Equal(0.3f, Alpha(ru.gameObject));
+		Assert.Equal("score: 0", Text(LevelBoard.LevelSelect("SCORE").transform));
+		Assert.Equal(1f, en.GetComponent<SpriteRenderer>().color.a);
+		Assert.Equal(0.3f, LevelBoard.LevelSelect("button-ru").GetComponent<SpriteRenderer>().color.a);
 		RecordAccount saved = (RecordAccount)XMLStoreClass.Load(typeof(RecordAccount), "0-account.xml");
 		Assert.Equal(Language.English, saved.language);
 	}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Analytics;
 using UnityEngine;
 using Xunit;
 
@@ -94,16 +95,7 @@ public class FrameworkTests {
 	[Fact]
 	public void MusicAndSoundButtonsMuteUnmuteAndSave() {
 		TestWorld.Reset();
-		ObjBase.initROOT();			// Root brings the darkness camera
-		SoundManager.init();
-		GameObject music = new GameObject("music");
-		music.AddComponent<BoxCollider>().size = new Vector3(100, 100, 1);
-		music.AddComponent<ControlMusic>();
-		GameObject sound = new GameObject("sound");
-		sound.transform.position = new Vector3(200, 0, 0);
-		sound.AddComponent<BoxCollider>().size = new Vector3(100, 100, 1);
-		sound.AddComponent<ControlSound>();
-		Host.Frame();
+		GameObject music = LevelBoard.LevelSelect("button-music"), sound = LevelBoard.LevelSelect("button-sound");
 
 		LevelBoard.Tap(music);
 		LevelBoard.Tap(sound);
@@ -121,15 +113,20 @@ public class FrameworkTests {
 	}
 
 	[Fact]
-	public void RequestedMenuOpensOncePlayRuns() {
+	public void LevelSelectOpensATappedLevelOnceItHasClosedAndStartsNothing() {
 		TestWorld.Reset();
-		StartLevel();
-		Game.RequestMenu("MENU-HOME-READY", Vector3.forward * 20);
-		Host.Frame();
-		GameObject menu = GameObject.Find("MENU-HOME-READY");
-		Assert.NotNull(menu);
-		Assert.Equal(-20f, menu.transform.position.z);
-		Assert.False(Game.HasRequestedMenu());
+		AnalyticsAgent.Events.Clear();
+		GameObject cell = LevelBoard.LevelSelect("level-1");
+		Assert.False(LevelBoard.LevelSelect("level-2").GetComponent<Collider>().enabled);	// locked
+		List<string> scenes = new List<string>();
+		Host.SceneLoader = name => { scenes.Add(name); Scenes.Load(name); };
+
+		LevelBoard.Tap(cell);
+		LevelBoard.Tap(cell);					// again while the darkness rises
+		Host.Run(1);
+		Assert.Equal(new[] { "scene-0-1" }, scenes.ToArray());
+		Assert.Null(GameObject.Find("LEVEL-SELECT"));
+		Assert.DoesNotContain(AnalyticsAgent.Events, e => e.name == "Level.Start");
 	}
 
 	[Fact]

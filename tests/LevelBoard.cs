@@ -61,6 +61,19 @@ public static class LevelBoard {
 		Drag(obj.transform.position, 0, 0);
 	}
 
+	/// <summary>
+	/// The level select as the game opens it (the host's "index" scene), run until play runs; its
+	/// objects by name.
+	/// </summary>
+	public static GameObject LevelSelect(string name) {
+		if (GameObject.Find("LEVEL-SELECT") == null) {
+			Host.SceneLoader = Scenes.Load;
+			UnityEngine.SceneManagement.SceneManager.LoadScene("index");
+			Host.Run(1f);
+		}
+		return ObjBase.findWithNameDeep(GameObject.Find("LEVEL-SELECT"), name);
+	}
+
 	public static string Text(string name) {
 		return GameObject.Find(name).GetComponentInChildren<ObjectText>().text;
 	}

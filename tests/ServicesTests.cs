@@ -28,16 +28,19 @@ public class ServicesTests {
 		}
 	}
 
+	// A level scene (the last one goes), started from its intro.
 	static Game PlayLevel(int index) {
+		if (Game.GetCurrGame() != null)
+			Game.GetCurrGame().Kill();
 		Game.SetCurrLevel(LEVELS.GetLevel(index));
 		GameObject obj = new GameObject("game");
 		obj.SetActive(false);
 		Game game = obj.AddComponent<Game>();
-		game.interfaceOn = false;
 		game.messageToWin = "WIN";
 		game.messageToFail = "FAIL";
 		obj.SetActive(true);
 		Host.Run(2);
+		game.SendMessage(Menu.MENU_MESSAGE_START);
 		return game;
 	}
 
@@ -111,19 +114,18 @@ public class ServicesTests {
 	}
 
 	[Fact]
-	public void RewardedVideoGivesAChestShownAndAddedOnTap() {
+	public void ChestTakenOnTheLevelSelectIsAddedAndOpensAgainAfterItsTime() {
 		TestWorld.Reset();
-		StartRoot();
+		GameObject chest = LevelBoard.LevelSelect("CHEST");
 		AD.Activate(AD.AdNet.UNITY);
 		Host.Run(Advertisement.LOAD_TIME + 0.5f);
 		Assert.True(AD.HasRewardedVideo());
 		AnalyticsAgent.Events.Clear();
-		SoundManager.init();	// as the scene's Game does
-		GameObject menu = PUBLIC.OpenMenu("MENU-CHESTS");
-		Host.Frame();
 		Money before = ACCOUNT.GetMoney();
 		int heroesBefore = Match3Item.GetWeaponTypes().Sum(t => Mathf.Max(0, ACCOUNT.GetWeapon(t)));
 
+		LevelBoard.Tap(chest);
+		GameObject menu = GameObject.Find("MENU-CHESTS");
 		LevelBoard.Tap(ObjBase.findWithNameDeep(menu, "button-ok"));
 		Host.Run(Advertisement.VIDEO_LENGTH);
 		GameObject content = menu.GetComponentInChildren<ChestContent>().gameObject;
@@ -137,6 +139,11 @@ public class ServicesTests {
 		Assert.True(after.ingame + after.special + heroesAfter > before.ingame + before.special + heroesBefore);
 		Assert.True(menu == null);
 		Assert.Equal(new[] { "AD.Propose", "AD.Show", "AD.Complete" }, AnalyticsAgent.Events.Select(e => e.name));
+		// the taken chest opens again after its type's time
+		RecordChest.Type taken = new[] { RecordChest.Type.COOPER, RecordChest.Type.SILVER, RecordChest.Type.GOLDEN }.Single(t => ChestManager.GetChestSeconds(t) > 0);
+		Assert.InRange(ChestManager.GetChestSeconds(taken), BALLANCE.GetChestOpenTimeMax(taken) - 5, BALLANCE.GetChestOpenTimeMax(taken));
+		Host.Frame();
+		Assert.Equal("2", LevelBoard.Text("CHEST"));
 	}
 
 	[Fact]
@@ -165,6 +172,8 @@ public class ServicesTests {
 				Console.SetOut(console);
 			}
 			Assert.Contains("OpenURL: https://play.example/store/apps/details?id=app.five", log.ToString());
+			LevelBoard.Tap(ObjBase.findWithNameDeep(menu, "button-close"));
+			Assert.True(menu == null);
 		} finally {
 			server.Stop();
 		}
