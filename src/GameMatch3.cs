@@ -124,7 +124,7 @@ public class GameMatch3 : Game
             if (index != null)
             {
                 Match3Cell cell = matrix.GetCell(index);
-                if (cell != null && cell.IsItemBurnable())
+                if (cell != null && cell.IsItemBurnable() && cell.IsItemMovable())
                 {
                     GameObject proto = GetProto(personsProtos, type);
                     if (proto != null)
@@ -1447,6 +1447,7 @@ public class GameMatch3 : Game
             {
                 GameWin(currStars(), "score", scoreTotal.GetTotalScore());
                 ACCOUNT.AddLife();
+                ACCOUNT.Save();
                 finished = true;
             }
             else if (steps >= currLevel.steps)

@@ -63,6 +63,7 @@ public class LifeManager : MonoBehaviour
 				// s elapsed grants 2 lives and drops 50 s.
 				ACCOUNT.SetSpendLifeTime ();
 			}
+			ACCOUNT.Save ();
 		}
 	}
 

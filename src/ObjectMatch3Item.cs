@@ -118,7 +118,13 @@ public class ObjectMatch3Item : TouchObject {
 			heroCell = cell1;
 			otherCell = cell2;
 		}
-		if (heroCell != null) {
+		if (heroCell != null && heroCell.GetBurnType () == Match3Action.BurnType.SAME && otherCell.IsItemCombinable ()) {
+			// EZHIK fires back at the item it passed, as the auto-pilot fires, so that item's type burns.
+			Index h = heroCell.GetIndex (), o = otherCell.GetIndex ();
+			Match3Item hero = heroCell.EjectItem ();
+			res = cell1.matrix.Burn (h.i, h.j, o.i - h.i, o.j - h.j, Match3Action.BurnType.SAME, false);
+			hero.Activate (o.i - h.i, o.j - h.j, res.items, false);
+		} else if (heroCell != null) {
 			// A hero moved by the swap fires the way it moved: the item it passed is the origin the
 			// burn direction is taken from, and is eaten with it.
 			res = new Match3Result ();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -62,6 +63,22 @@ public class AccountTests {
 		Assert.Equal(3, HeartsOn(control));
 		Assert.True(LifeManager.GetLifeSeconds() < 5);
 		Assert.False(txt.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void LifeRestoredOrRegainedAtAWinIsSaved() {
+		TestWorld.Reset();
+		SaveAccount(3, BALLANCE.LIFE_RESTORE_TIME + 5);
+		LevelBoard.Build(LevelBoard.Level(1, 1, 2, 3, new Dictionary<Match3Item.Type, int> { { Match3Item.Type.PUMPKIN, 3 } }), "PWSPW", "WSPWS", "PPSQE", "SQESQ", "QEQES");
+		Assert.Equal(4, Saved().life);
+		LevelBoard.Start();
+		LevelBoard.Swipe(2, 1, 0, 1);
+		Host.Run(3f);
+		Assert.Equal(4, Saved().life);
+	}
+
+	static RecordAccount Saved() {
+		return (RecordAccount)XMLStoreClass.Load(typeof(RecordAccount), "0-account.xml");
 	}
 
 	[Fact]

@@ -117,6 +117,22 @@ public class LevelTests {
 	}
 
 	[Fact]
+	public void StoredHeroDroppedOnBossOrLockedGoesBackUnspent() {
+		TestWorld.Reset();
+		ACCOUNT.AddWeapon(Match3Item.Type.PIN, 2);
+		Play(LevelBoard.Level(5, 100, 200, 300, Goal(10)), new[] { "PWSPW", "WSFWS", "PP1QE", "SQESQ", "QEQES" });
+		GameObject icon = GameObject.Find("WEAPON").transform.GetChild(0).gameObject;
+		for (int j = 1; j <= 2; j++) {
+			Vector3 to = LevelBoard.Matrix().GetCell(2, j).cell.transform.position;
+			LevelBoard.Drag(icon.transform.position, to.x - icon.transform.position.x, to.y - icon.transform.position.y);
+			Host.Run(2f);
+		}
+		Assert.Equal(Match3Item.Type.BOSS_FROG, LevelBoard.At(2, 1));
+		Assert.Equal(Match3Item.Type.LOCKED1, LevelBoard.At(2, 2));
+		Assert.Equal(2, ACCOUNT.GetWeapon(Match3Item.Type.PIN));
+	}
+
+	[Fact]
 	public void IdleBoardPulsesHint() {
 		TestWorld.Reset();
 		Play(LevelBoard.Level(5, 100, 200, 300, Goal(10)), LINE);
@@ -154,6 +170,24 @@ public class LevelTests {
 	}
 
 	[Fact]
+	public void OpenMenuTakesEveryTouchUntilClosed() {
+		TestWorld.Reset();
+		ACCOUNT.AddWeapon(Match3Item.Type.PIN, 1);
+		Play(LevelBoard.Level(5, 100, 200, 300, Goal(3)), new[] { "PWSQP", "WSQWP", "SQWPE", "QEPSQ", "EPQES" });
+		LevelBoard.Tap(GameObject.Find("button-pause"));
+		LevelBoard.Swipe(3, 2, 1, 0);
+		Vector3 icon = GameObject.Find("WEAPON").transform.GetChild(0).position, to = LevelBoard.Matrix().GetCell(4, 1).cell.transform.position;
+		LevelBoard.Drag(icon, to.x - icon.x, to.y - icon.y);
+		Host.Run(2f);
+		LevelBoard.Tap(GameObject.Find("button-close"));
+		Assert.Equal("5", LevelBoard.Text("txt-steps"));
+		Assert.Equal(1, ACCOUNT.GetWeapon(Match3Item.Type.PIN));
+		LevelBoard.Swipe(3, 2, 1, 0);
+		Host.Run(2f);
+		Assert.Equal("4", LevelBoard.Text("txt-steps"));
+	}
+
+	[Fact]
 	public void SwapThatMakesNothingGoesBackAndSpendsNoStep() {
 		TestWorld.Reset();
 		Play(LevelBoard.Level(5, 100, 200, 300, Goal(3)), LINE);
@@ -173,6 +207,17 @@ public class LevelTests {
 		LevelBoard.Tap(hero);
 		Host.Run(3f);
 		Assert.True(hero == null && ahead == null);
+		Assert.Equal("4", LevelBoard.Text("txt-steps"));
+	}
+
+	[Fact]
+	public void SwipedEzhikBurnsEveryPieceOfTheTypeItMet() {
+		TestWorld.Reset();
+		Play(LevelBoard.Level(5, 100, 200, 300, Goal(10)), new[] { "eSEWQ", "WQSPE", "PWQES", "SPWQP", "QESWE" });
+		List<GameObject> strawberries = LevelBoard.Matrix().GetCells(Match3Item.Type.STRAWBERRY).ConvertAll(c => c.GetItemMatch3().item);
+		LevelBoard.Swipe(0, 0, 1, 0);
+		Host.Run(3f);
+		Assert.All(strawberries, s => Assert.True(s == null));
 		Assert.Equal("4", LevelBoard.Text("txt-steps"));
 	}
 
