@@ -397,10 +397,6 @@ public class Node {
 				Debug.Log("OVERFLOW!");
 				return null;
 			}
-			// A dead end that is not the target is no path.
-			if(nodeFrom.nodes == null) {
-				return null;
-			}
 			if(nodeFrom.nodes != null) {
 				tmp++;
 				List<Node> arr = null;
@@ -420,6 +416,9 @@ public class Node {
 					return null;
 				}
 				var.AddRange(arr);
+			} else {
+				// A dead end that is not the target is no path.
+				return null;
 			}
 		}
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -69,16 +68,12 @@ public class AccountTests {
 	public void LifeRestoredOrRegainedAtAWinIsSaved() {
 		TestWorld.Reset();
 		SaveAccount(3, BALLANCE.LIFE_RESTORE_TIME + 5);
-		LevelBoard.Build(LevelBoard.Level(1, 1, 2, 3, new Dictionary<Match3Item.Type, int> { { Match3Item.Type.PUMPKIN, 3 } }), "PWSPW", "WSPWS", "PPSQE", "SQESQ", "QEQES");
-		Assert.Equal(4, Saved().life);
+		LevelBoard.Build(LevelBoard.Level(1, 1, 2, 3, LevelTests.Goal(3)), LevelTests.LINE);
+		Assert.Equal(4, TestWorld.Saved().life);
 		LevelBoard.Start();
 		LevelBoard.Swipe(2, 1, 0, 1);
 		Host.Run(3f);
-		Assert.Equal(4, Saved().life);
-	}
-
-	static RecordAccount Saved() {
-		return (RecordAccount)XMLStoreClass.Load(typeof(RecordAccount), "0-account.xml");
+		Assert.Equal(4, TestWorld.Saved().life);
 	}
 
 	[Fact]
@@ -144,7 +139,7 @@ public class AccountTests {
 		DataServer server = DataServer.Start();
 		Assert.Equal(1500, Boot().lrt);
 		server.Stop();
-		Assert.Equal(1500, ((RecordAccount)XMLStoreClass.Load(typeof(RecordAccount), "0-account.xml")).data.lrt);
+		Assert.Equal(1500, TestWorld.Saved().data.lrt);
 
 		// an answer that does not decrypt: the account's copy
 		HttpListener junk = Serve("not-the-data-format");

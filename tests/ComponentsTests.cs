@@ -285,7 +285,7 @@ public class ComponentsTests {
 		Assert.Equal("score: 0", Text(LevelBoard.LevelSelect("SCORE").transform));
 		Assert.Equal(1f, en.GetComponent<SpriteRenderer>().color.a);
 		Assert.Equal(0.3f, LevelBoard.LevelSelect("button-ru").GetComponent<SpriteRenderer>().color.a);
-		RecordAccount saved = (RecordAccount)XMLStoreClass.Load(typeof(RecordAccount), "0-account.xml");
+		RecordAccount saved = TestWorld.Saved();
 		Assert.Equal(Language.English, saved.language);
 	}
 

@@ -101,7 +101,7 @@ public class FrameworkTests {
 		LevelBoard.Tap(sound);
 		Assert.True(SoundManager.MANAGER.isMuted());
 		Assert.True(ObjBase.mute);
-		RecordAccount saved = (RecordAccount)XMLStoreClass.Load(typeof(RecordAccount), "0-account.xml");
+		RecordAccount saved = TestWorld.Saved();
 		Assert.False(saved.music);
 		Assert.False(saved.sound);
 

@@ -8,13 +8,13 @@ using Xunit;
 /// </summary>
 public class LevelTests {
 	// (2,1) swiped down makes a line of three pumpkins (P) in row 2
-	static readonly string[] LINE = { "PWSPW", "WSPWS", "PPSQE", "SQESQ", "QEQES" };
+	internal static readonly string[] LINE = { "PWSPW", "WSPWS", "PPSQE", "SQESQ", "QEQES" };
 	// (2,1) swiped down makes a line of four pumpkins: a BARASH
 	static readonly string[] FOUR = { "WSQWS", "SQPSQ", "PPQPE", "QESEW", "EWEQS" };
 	// no swap makes a line
 	static readonly string[] STUCK = { "PWSQE", "SQEPW", "EPWSQ", "WSQEP", "QEPWS" };
 
-	static Dictionary<Match3Item.Type, int> Goal(int pumpkins) {
+	internal static Dictionary<Match3Item.Type, int> Goal(int pumpkins) {
 		return new Dictionary<Match3Item.Type, int> { { Match3Item.Type.PUMPKIN, pumpkins } };
 	}
 

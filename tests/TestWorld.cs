@@ -16,4 +16,11 @@ public static class TestWorld {
 		typeof(RecordLocalization).GetField("record", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null); // the text table is read from the save folder
 		return dir;
 	}
+
+	/// <summary>
+	/// The account as saved in the save folder.
+	/// </summary>
+	public static RecordAccount Saved() {
+		return (RecordAccount)XMLStoreClass.Load(typeof(RecordAccount), "0-account.xml");
+	}
 }
