@@ -120,7 +120,7 @@ public class ACCOUNT {
 		Save();
 	}
 
-	public static void SetSpendLifeTime() { Get().lifeSpendTime = DateTime.UtcNow.ToFileTimeUtc(); }
+	public static void SetSpendLifeTime(double secondsAgo = 0) { Get().lifeSpendTime = DateTime.UtcNow.AddSeconds(-secondsAgo).ToFileTimeUtc(); }
 	public static long GetLifeSpendTime() { return Get().lifeSpendTime; }
 	public static DateTime GetLifeSpendDate() { return DateTime.FromFileTimeUtc(Get().lifeSpendTime); }
 

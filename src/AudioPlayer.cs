@@ -74,6 +74,11 @@ public class AudioPlayer : ObjBase {
 
             if (audioList.Count>0) {
                 currItem = (ListItem)audioList[0];
+                // The clip waits out its delay first.
+                if ((currItem.delay -= Time.deltaTime) > 0) {
+                    currItem = null;
+                    return;
+                }
                 playAudioVoice(currItem.clip);
                 audioList.RemoveAt(0);
             }

@@ -204,6 +204,9 @@ public class BALLANCE : XMLStoreClass {
         waitLoadCoroutine = ObjBase.ROOT.GetComponent<Root>().StartCoroutine(waitLoad(5, onComplete));
         WWW www = new WWW(urlPrefix + fileNameUrl);
         yield return www;
+        // The timeout has already ended the load with the defaults.
+        if (waitLoadCoroutine == null)
+            yield break;
         if (www.error == null) {
             Debug.Log("DATA load complete");
             var buff = www.bytes;
@@ -224,8 +227,6 @@ public class BALLANCE : XMLStoreClass {
         yield return new WaitForSeconds(delay);
         // сервис недоступен
         waitLoadCoroutine = null;
-        // The timeout and the download can both reach onLoadComplete, so onComplete may be called
-        // twice.
         onLoadComplete(null, onComplete);
     }
     private static void onLoadComplete(string str_data, Action onComplete) {

@@ -19,7 +19,7 @@ public class ControlMusic : ObjectButton {
     protected override void Update_This() {
         bool mute = SoundManager.MANAGER.isMuted();
         if (mute != muted) {
-            SetState(!muted);
+            SetState(!mute);
             muted = mute;
         }
     }

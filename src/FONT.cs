@@ -210,6 +210,11 @@ public class FONT : MonoBehaviour
 				// Each finished row is aligned against its own width before the pen moves down.
 				shiftRow(row, align, dx);
 				row.Clear();
+				// An empty line drops by the same height as a line of text.
+				if (lineHeight == 0)
+				{
+					lineHeight = (int)Mathf.Round(baseMapList.getItem(getPicName('I')).spriteSize.y * 1.2f);
+				}
 				// The next line starts 1.15 line heights lower, so dy only grows more negative.
 				// With lineHeight 100, the second line sits at -115.
 				dy = (int)Mathf.Round(dy - lineHeight * 1.15f);

@@ -361,7 +361,7 @@ public class Game : ObjBase
 		{
 			if (sec < 10) 
 			{
-				secText = "0" + sec.ToString();
+				secText = "0" + secText;
 			}
 			
 			if (dig)
@@ -515,8 +515,10 @@ public class Game : ObjBase
 					else
 					{
 						outTime(0);
-						// Clearing started makes the timeout fail only once.
+						// Clearing started makes the timeout fail only once; finished keeps a later
+						// win or fail message from counting.
 						started = false;
+						finished = true;
 						GameFail();
 					}
 				}

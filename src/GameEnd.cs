@@ -33,8 +33,8 @@ public class GameEnd : Game
 
 	void onRestart()
 	{
-		// Restart always opens the first level, as "MESSAGE_OPEN_GAME:" followed by its id.
-		onKillMessage = MESSAGE_OPEN_GAME + ":" + LEVELS.GetLevel(0).id;
+		// Restart sends the scene's replay message, else replays the level played last.
+		onKillMessage = messageToReplay != null ? messageToReplay : MESSAGE_RESTART_GAME;
 		Close();
 	}
 	

@@ -136,9 +136,9 @@ public class Interface : ObjBase {
 			// always lands back at the start.
 			float ang = (Mathf.PI * 2.0f) * vals[i] / valMax;
 			// Angles start at the top of the ring, a quarter turn from the x axis. When cw is
-			// false the angle is subtracted, so stars advance clockwise on screen, and when true
+			// true the angle is subtracted, so stars advance clockwise on screen, and when false
 			// they advance counterclockwise.
-			float angle = cw ? ang + Mathf.PI * 0.5f : Mathf.PI * 0.5f - ang;
+			float angle = cw ? Mathf.PI * 0.5f - ang : ang + Mathf.PI * 0.5f;
 			// The radius comes from each dot's existing placement, so only its angle changes and
 			// the z value is kept.
 			float dist = ((Vector2)starDots[i].transform.localPosition).magnitude;
@@ -149,15 +149,14 @@ public class Interface : ObjBase {
 	//------------------
 	private void Pulse(GameObject obj) {
 		ObjectScale objScale = obj.GetComponent<ObjectScale>();
-		// The pulse is set up only when the object has no ObjectScale yet, so the same icon pulses
-		// at most once.
+		// The pulse is set up only when the object has no ObjectScale yet; every call plays it.
 		if (objScale == null) {
 			objScale = obj.AddComponent<ObjectScale>();
 			objScale.scaleTo = 3.0f;
 			objScale.scaleTime = 0.5f;
 			objScale.loop = false;
-			objScale.Play();
 		}
+		objScale.Play();
 	}
 	//--------------------
 	public void SetStars(int stars) {

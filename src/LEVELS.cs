@@ -976,13 +976,13 @@ public class LEVELS
 	/// </summary>
 	public static int GetLastLevelIndex() {
 		for(int a = 1; a < levels.Length; a++) {
-			// A null slot left by CutLevels is skipped, but levels[a-1] is not checked. The first
-			// null slot after a cut is therefore the last index this loop can return.
+			// A null slot left by CutLevels is skipped; the last stage before the cut counts as the
+			// last one.
 			if(levels[a] != null) {
 				int s = ACCOUNT.GetStars(levels[a].id);
 				if(ACCOUNT.GetStars(levels[a-1].id) > 0 && s < 1) {
 					return a;
-				} else if(a == levels.Length-1 && s > 0) {
+				} else if((a == levels.Length-1 || levels[a+1] == null) && s > 0) {
 					return a;
 				}
 			}

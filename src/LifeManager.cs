@@ -59,9 +59,9 @@ public class LifeManager : MonoBehaviour
 		if (addLife > 0) {
 			ACCOUNT.AddLife (addLife);
 			if (ACCOUNT.GetLife () < BALLANCE.MAX_LIFE) {
-				// Resetting the spend time discards the leftover fraction; with a 300 s wait, 650
-				// s elapsed grants 2 lives and drops 50 s.
-				ACCOUNT.SetSpendLifeTime ();
+				// The leftover fraction counts toward the next life; with a 300 s wait, 650 s
+				// elapsed grants 2 lives and keeps 50 s.
+				ACCOUNT.SetSpendLifeTime (seconds - addLife * BALLANCE.LIFE_RESTORE_TIME);
 			}
 			ACCOUNT.Save ();
 		}

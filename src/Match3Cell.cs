@@ -270,7 +270,7 @@ public class Match3Cell {
     /// <summary>
     /// Prints the numeric item type, or "N" for an empty cell.
     /// </summary>
-    public string ToString () {
+    public override string ToString () {
         if (itemM3 != null)
             return itemM3.GetItemTypeInt ().ToString ();
         return "N";

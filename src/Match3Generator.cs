@@ -119,9 +119,8 @@ public class Match3Generator:ObjBase {
                     xcells.Add (cell);
             }
         }
-        for (int i = 0; i < craft_types.Count; i++) {
-            // If there are fewer placeholders than craft types, xcells runs out and this index
-            // fails.
+        for (int i = 0; i < craft_types.Count && xcells.Count > 0; i++) {
+            // With fewer placeholders than craft types, the craft types left over are not placed.
             int n = Random.Range (0, xcells.Count);
             Match3Cell cell = xcells [n];
             Match3Item it = Match3Item.Create (craft_types [i], null);
@@ -185,10 +184,10 @@ public class Match3Generator:ObjBase {
 
     /// <summary>
     /// Filling starts from the placeholder neighbours of already-typed cells, so new types grow
-    /// outward from known content.
+    /// outward from known content; a free region that touches none grows from its first cell.
     /// </summary>
     void FillCells (Match3Matrix matrix, List<Match3Item.Type> types) {
-        List<Match3Cell> cells = matrix.GetCellsWithout (Match3Item.Type.XXX);
+        List<Match3Cell> cells = matrix.GetCellsWithout (Match3Item.Type.XXX) ?? new List<Match3Cell> ();
         List<Match3Cell> filling_cells = new List<Match3Cell> ();
         foreach (Match3Cell cell in cells) {
             List<Match3Cell> xxx_cells = FindXXXCells (matrix, cell);
@@ -198,6 +197,8 @@ public class Match3Generator:ObjBase {
         }
         tmpCount = 0;
         FillCells (matrix, filling_cells, types);
+        for (List<Match3Cell> rest = matrix.GetCells (Match3Item.Type.XXX); rest != null; rest = matrix.GetCells (Match3Item.Type.XXX))
+            FillCells (matrix, rest.GetRange (0, 1), types);
     }        
 
     List<Match3Cell> FindXXXCells (Match3Matrix matrix, Match3Cell core_cell) {
@@ -308,7 +309,7 @@ public class Match3Generator:ObjBase {
 
     /// <summary>
     /// Every set cell of the mask must land on a placeholder. The placed items are turned back into
-    /// XXX if they create an immediate match, yet true is still returned.
+    /// XXX if they create an immediate match, and false is returned.
     /// </summary>
     bool InsertCombination (Match3Matrix matrix, int ni, int nj, MatrixByte mask, Match3Item.Type type) {
         List<Match3Cell> cells = new List<Match3Cell> ();
@@ -329,6 +330,7 @@ public class Match3Generator:ObjBase {
         if (matrix.MatchCount () > 0) {
             foreach (Match3Cell cell in cells)
                 cell.GetItemMatch3 ().type = Match3Item.Type.XXX;
+            return false;
         }
         return true;
     }

@@ -218,6 +218,7 @@ public class Match3Matrix : ObjBase {
 		if( items != null ) {
 
 			itemsM3RandomSet = items.ToArray();
+			itemM3RandomIndex = 0;
 
 			SortProcess( onComplete, onBurn, 0.2f );
 		
@@ -1187,9 +1188,9 @@ public class Match3Matrix : ObjBase {
 
 	/// <summary>
 	/// Board dump, one row per line, each type padded to 3 digits. A missing cell prints 000, the
-	/// same as a type of 0. This method hides object.ToString and does not override it.
+	/// same as a type of 0.
 	/// </summary>
-	public string ToString() {
+	public override string ToString() {
 
 		if( cells == null ) {
 

@@ -142,7 +142,7 @@ public class Match3Result {
 		return 0;
 	}
 
-	public string ToString() {
+	public override string ToString() {
 
 		string toString = "{items=";
 

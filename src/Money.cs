@@ -72,10 +72,9 @@ public class Money {
     }
 
 	/// <summary>
-	/// This hides object.ToString rather than overriding it, so a call through an object reference
-	/// does not use it.
+	/// The three amounts, also when called through an object reference.
 	/// </summary>
-	public string ToString()
+	public override string ToString()
 	{
 		return "[ingame="+ingame+" real="+real+" special="+special+"]";		
 	}

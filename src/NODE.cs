@@ -435,7 +435,7 @@ public class Node {
 		return GetPath(nodeFrom, nodeTo, list);
 	}
 
-	public string ToString() {
+	public override string ToString() {
 		string nds = "none";
 		if(nodes != null) {
 			nds = "{";

@@ -101,6 +101,7 @@ public class ObjectCell : TouchObject {
 		if (isOpened) {
 			for(int i = 0; i < this.stars.Length; i ++) {
 				if (stars > 0) {
+					this.stars[i].gameObject.SetActive(true);
 					if (i < stars) {
 						if (this.stars[i].sprite != this.starOn) {
 							this.stars[i].sprite = this.starOn;

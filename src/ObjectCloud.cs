@@ -40,9 +40,8 @@ public class ObjectCloud : TouchObject {
 			
 			newPart.transform.localPosition = generatePosition();
 			
-			// Transform.Rotate takes degrees, so converting the limits to radians here makes the
-			// rotation very small.
-			newPart.transform.Rotate(new Vector3(0, 0, 1), Random.Range(particleMinRotation * Mathf.PI / 180f, particleMaxRotation * Mathf.PI / 180f));
+			// The limits are in degrees, as Transform.Rotate takes them.
+			newPart.transform.Rotate(new Vector3(0, 0, 1), Random.Range(particleMinRotation, particleMaxRotation));
 			particles.Add(newPart);	
 			particlesBase.Add(newPart.transform.localPosition);
 			particlesTargets.Add(generateTarget(n));			

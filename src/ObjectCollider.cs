@@ -11,9 +11,9 @@ public class ObjectCollider : ObjBase {
 		Debug.Log(collision.collider.name);
 		if (!frozen) {
 			if (onCollision != null ) {
-				// Fires when not frozen and a listener is set. lastCollisionTime stays at -1 and
-				// is never updated.
-				if (lastCollisionTime < 0 && Time.time - lastCollisionTime > Time.deltaTime) {
+				// Fires when not frozen and a listener is set, once a frame at most.
+				if (lastCollisionTime < 0 || Time.time - lastCollisionTime > Time.deltaTime) {
+					lastCollisionTime = Time.time;
 					onCollision(collision.collider.gameObject);
 				}
 			}

@@ -35,7 +35,7 @@ public class ObjectConnect2D : ObjBase {
 	/// distance. For example, size 50 and distance 200 gives 4 times the original X scale.
 	/// </summary>
 	void Connect () {
-		float angle = Vector2.Angle(axis, ((Vector2) objTarget.transform.position) - ((Vector2) transform.position));
+		float angle = -Vector2.SignedAngle(axis, ((Vector2) objTarget.transform.position) - ((Vector2) transform.position));
 		transform.rotation = Quaternion.AngleAxis(angle, Vector3.back);
 		
 		// The Z offset is dropped, so the distance is measured in the XY plane.

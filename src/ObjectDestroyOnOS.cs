@@ -5,10 +5,10 @@ public class ObjectDestroyOnOS : ObjBase {
 	public bool onAndroid;
 
 	/// <summary>
-	/// Only onAndroid is checked; it deletes the object whatever the platform.
+	/// Deletes the object on the platforms it is marked for.
 	/// </summary>
 	void Start () {
-		if (onAndroid) {
+		if ((onAndroid && Application.platform == RuntimePlatform.Android) || (oniOS && Application.platform == RuntimePlatform.IPhonePlayer)) {
 			Delete();
 		}
 	}

@@ -23,6 +23,8 @@ public class ObjectFall : TouchObject {
    private void Start () {
       if( sleepOnStart ) {
          GetComponent<Rigidbody>().Sleep();
+      } else {
+         startTime = Time.time;
       }
 
       // Keeps the body in the 2D plane: no Z travel and rotation only about Z.
@@ -57,7 +59,8 @@ public class ObjectFall : TouchObject {
             if( screenPoint.x < 0 || screenPoint.x > Screen.width || screenPoint.y < 0 || screenPoint.y > Screen.height ) {
                Delete();
             }
-         } else if( lifeTime > 0f && startTime > 0f && Time.time - startTime >= lifeTime ) {
+         }
+         if( lifeTime > 0f && startTime >= 0f && Time.time - startTime >= lifeTime ) {
             Delete();
          }
       }
@@ -126,10 +129,11 @@ public class ObjectFall : TouchObject {
          return true;
       }
       int countNormal = collisionNormals.Length;
-      foreach( Vector3 normal in collisionNormals ) {
-         foreach( ContactPoint cp in collision.contacts ) {
+      foreach( ContactPoint cp in collision.contacts ) {
+         foreach( Vector3 normal in collisionNormals ) {
             if( Vector3.Angle(normal, cp.normal) < 5f ) {
                countNormal--;
+               break;
             }
          }
       }

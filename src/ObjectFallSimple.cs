@@ -190,7 +190,7 @@ public class ObjectFallSimple : TouchObject {
 
    void checkLifeTime() {
       float lifeTimeThis = Time.time - startTime;
-      if( lifeTime > 0 && lifeTimeThis > lifeTime ) {
+      if( lifeTime > 0 && startTime >= 0f && lifeTimeThis > lifeTime ) {
          Finish();
       }
    }

@@ -25,7 +25,7 @@ public class RecordRating {
 	/// <summary>
 	/// Reads name.getString(), so name must be set before this is called.
 	/// </summary>
-	public string ToString() {
+	public override string ToString() {
 		return "RecordRating[ visual=" + visual + ", name=" + name.getString() + ", scenes=" + scenes.ToString() + ", stars=" + stars.ToString() + ", scores=" + score.ToString();
 	}
 }

@@ -12,7 +12,7 @@ public class RecordWeapon {
 	public int					 count;
 
 
-	public string ToString() {
+	public override string ToString() {
 		return "{id=" + id + ", type=" + type.ToString() + ", count=" + count + "}";
 	}
 }

@@ -59,14 +59,15 @@ public class Root : MonoBehaviour {
     }
 	
 	/// <summary>
-	/// URLs are opened first. "MESSAGE_OPEN_GAME:id" is split on ':' and parts[1] taken as the
-	/// level id, so a bare "MESSAGE_OPEN_GAME" with no id throws.
+	/// URLs are opened first, and nothing more is done with them. "MESSAGE_OPEN_GAME:id" is split
+	/// on ':' and parts[1] taken as the level id, so a bare "MESSAGE_OPEN_GAME" with no id throws.
 	/// </summary>
 	public void MessageManager(string message) {
 		
 		string[] parts = null;
 		if (message.Contains("http://") || message.Contains("https://")) {
 			goToURL(message);
+			return;
 		}
         if (message.Contains("MESSAGE_OPEN_GAME")) {
 			parts = message.Split( new char[]{':'} );

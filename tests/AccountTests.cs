@@ -45,7 +45,8 @@ public class AccountTests {
 		Host.Frame();
 		Assert.Equal(3, HeartsOn(control));
 		int left = BALLANCE.LIFE_RESTORE_TIME - 95;
-		Assert.Contains(txt.text, new[] { (left / 60).ToString("00") + ":" + (left % 60).ToString("00"), ((left - 1) / 60).ToString("00") + ":" + ((left - 1) % 60).ToString("00") });
+		string[] shown = { (left / 60).ToString("00") + ":" + (left % 60).ToString("00"), ((left - 1) / 60).ToString("00") + ":" + ((left - 1) % 60).ToString("00") };
+		Assert.Contains(txt.text, shown);
 
 		// a level starts (Game spends a life), then it is won (GameMatch3 gives it back)
 		ACCOUNT.SpendLife();
@@ -60,8 +61,8 @@ public class AccountTests {
 		Host.Frame();
 		Host.Frame();
 		Assert.Equal(3, HeartsOn(control));
-		Assert.True(LifeManager.GetLifeSeconds() < 5);
-		Assert.False(txt.gameObject.activeSelf);
+		Assert.InRange(LifeManager.GetLifeSeconds(), 95, 100);		// the 95 s left over count toward the next
+		Assert.Contains(txt.text, shown);
 	}
 
 	[Fact]
@@ -110,8 +111,8 @@ public class AccountTests {
 		return BALLANCE.GetBallance();
 	}
 
-	// A server that answers every request with this body.
-	static HttpListener Serve(string body) {
+	// A server that answers every request with this body, after a delay in real time.
+	static HttpListener Serve(string body, int delayMs = 0) {
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -124,6 +125,7 @@ public class AccountTests {
 			try {
 				while (true) {
 					HttpListenerContext c = listener.GetContext();
+					Thread.Sleep(delayMs);
 					byte[] b = Encoding.ASCII.GetBytes(body);
 					c.Response.OutputStream.Write(b, 0, b.Length);
 					c.Response.Close();
@@ -148,6 +150,17 @@ public class AccountTests {
 
 		// no server: the defaults
 		Assert.Equal(30 * 60, Boot().lrt);
+
+		// an answer later than the 5 s timeout: the defaults stay, the late answer is dropped
+		TestWorld.Reset();
+		HttpListener slow = Serve(XMLStoreClass.ToStringEncrypted(new RecordData { lrt = 1500 }), 1500);
+		Boot();
+		Host.Run(5f);
+		Thread.Sleep(700);
+		Host.Run(0.5f);
+		slow.Close();
+		Assert.Equal(30 * 60, BALLANCE.GetBallance().lrt);
+		Assert.Null(TestWorld.Saved()?.data);
 	}
 
 	[Fact]

@@ -64,12 +64,14 @@ public class ComponentsTests {
 		TestWorld.Reset();
 		ObjectFallSimple fall = new GameObject("leaf").AddComponent<ObjectFallSimple>();
 		fall.killOutside = true;
-		int id = fall.gameObject.GetInstanceID(), killed = 0;
-		fall.onKillAction = i => killed = i;
+		fall.lifeTime = 2.5f;
+		int id = fall.gameObject.GetInstanceID(), killed = 0, kills = 0;
+		fall.onKillAction = i => { killed = i; kills++; };
 		Host.Run(0.5f);
 		Assert.True(fall.transform.position.y < -50);
 		Host.Run(2);
 		Assert.Equal(id, killed);
+		Assert.Equal(1, kills);
 		Assert.True(fall == null);
 	}
 
@@ -92,9 +94,13 @@ public class ComponentsTests {
 		Cam();
 		ObjectFall seen = Box("seen", 300, 400).AddComponent<ObjectFall>(), gone = Box("gone", -1000, 0).AddComponent<ObjectFall>();
 		seen.killOutside = gone.killOutside = true;
+		ObjectFall aged = Box("aged", 0, 0).AddComponent<ObjectFall>();
+		aged.lifeTime = 0.5f;
 		Host.Run(0.2f);
 		Assert.False(seen == null);
 		Assert.True(gone == null);
+		Host.Run(0.5f);
+		Assert.True(aged == null);		// its lifetime ran from the start
 	}
 
 	[Fact]
@@ -145,6 +151,17 @@ public class ComponentsTests {
 		Assert.True(tap == null);
 		Finger(true, 200, 0);
 		Assert.True(touch == null);
+
+		// only on the platform it is marked for
+		ObjectDestroyOnOS android = new GameObject("android").AddComponent<ObjectDestroyOnOS>();
+		android.onAndroid = true;
+		Host.Frame();
+		Assert.False(android == null);
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		ObjectDestroyOnOS ios = new GameObject("ios").AddComponent<ObjectDestroyOnOS>();
+		ios.oniOS = true;
+		Host.Frame();
+		Assert.True(ios == null);
 	}
 
 	[Fact]
@@ -177,9 +194,10 @@ public class ComponentsTests {
 		Host.Frame();
 		Assert.Equal(200, rope.transform.localScale.x, 3);
 		Assert.Equal(-1, (rope.transform.rotation * Vector3.right).y, 3);
-		end.transform.position = new Vector3(0, -80, 0);
+		end.transform.position = new Vector3(0, 80, 0);
 		Host.Frame();
 		Assert.Equal(80, rope.transform.localScale.x, 3);
+		Assert.Equal(1, (rope.transform.rotation * Vector3.right).y, 3);
 	}
 
 	[Fact]
@@ -343,6 +361,9 @@ public class ComponentsTests {
 		Assert.Equal("3", Text(locked));
 		Assert.Equal(new[] { on, on, off }, System.Array.ConvertAll(first.starsObjects, s => s.GetComponent<SpriteRenderer>().sprite));
 		Assert.False(open.starsObjects[0].activeSelf);		// open, no stars yet
+		ACCOUNT.AddResults(LEVELS.GetLevel(1).id, 1);
+		open.Redraw();
+		Assert.True(open.starsObjects[0].activeSelf);
 		Assert.Equal(0.3f, locked.cellObject.GetComponent<SpriteRenderer>().color.a);
 		Host.Frame();
 		Tap(200, 0);

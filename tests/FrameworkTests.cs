@@ -93,6 +93,20 @@ public class FrameworkTests {
 	}
 
 	[Fact]
+	public void EndScreenRestartReplaysTheLevelPlayedLast() {
+		TestWorld.Reset();
+		ObjBase.initROOT();
+		List<string> scenes = new List<string>();
+		Host.SceneLoader = name => { scenes.Add(name); Scenes.Load(name); };
+		Game.SetCurrLevel(LEVELS.GetLevel(3));
+		Root.OpenScene("end");
+		Host.Run(1);
+		Tap("END", "button-restart");
+		Host.Run(1);
+		Assert.Equal(new[] { "end", "scene-0-4" }, scenes.ToArray());
+	}
+
+	[Fact]
 	public void MusicAndSoundButtonsMuteUnmuteAndSave() {
 		TestWorld.Reset();
 		GameObject music = LevelBoard.LevelSelect("button-music"), sound = LevelBoard.LevelSelect("button-sound");
@@ -110,6 +124,11 @@ public class FrameworkTests {
 		Assert.False(SoundManager.MANAGER.isMuted());
 		Assert.False(ObjBase.mute);
 		Assert.True(ACCOUNT.GetMusicState());
+
+		// muted elsewhere: the button follows
+		SoundManager.MANAGER.Mute();
+		Host.Frame();
+		Assert.False(music.GetComponent<ControlMusic>().GetState());
 	}
 
 	[Fact]

@@ -17,6 +17,9 @@ public class LevelsTests {
 			Assert.Null(LEVELS.GetLevel(10));
 			Assert.Equal(-1, LEVELS.GetLevelIndex("scene-1-1"));
 			Assert.Null(LEVELS.GetNextLevel("scene-0-10"));
+			for (int i = 0; i < 10; i++)
+				ACCOUNT.AddResults(LEVELS.GetLevel(i).id, 1);
+			Assert.Equal(9, LEVELS.GetLastLevelIndex());	// stars on every stage left
 		} finally {
 			LEVELS.RestoreLevels();
 		}

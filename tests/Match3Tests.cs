@@ -82,6 +82,18 @@ public class Match3Tests {
 		Assert.True(done);
 		Assert.Equal(0, m.GetFreeCellsCount());
 		Assert.Equal(0, m.MatchCount());
+
+		// a second cascade deals the generator's new list from its start
+		for (int i = 0; i < 4; i++)
+			m.GetCell(i, 0).EjectItem();
+		Random.InitState(2);
+		List<Match3Item> plan = m.GetComponent<Match3Generator>().GetItems(m, new List<Match3Item>(System.Array.ConvertAll(fruit, t => Match3Item.Create(t))), null, 1);
+		List<Index> at = plan.ConvertAll(it => it.cell.GetIndex());
+		Random.InitState(2);
+		m.SortCascade(null, 1, null, null);
+		Host.Run(5f);
+		for (int k = 0; k < plan.Count; k++)
+			Assert.Equal(plan[k].type, m.GetCell(at[k].i, at[k].j).GetItemType());
 	}
 
 	[Theory]
@@ -155,6 +167,15 @@ public class Match3Tests {
 		foreach (Match3Item.Type type in fruit)
 			if (m.FindMatchSteps(new List<Match3Item.Type>() { type }) != null) types++;
 		Assert.True(types >= 3);
+
+		// no move asked on an empty board: every cell still gets a fruit
+		m = Board("...", "...", "...");
+		Assert.DoesNotContain(m.gameObject.AddComponent<Match3Generator>().GetItems(m, protos, null, 0), it => it.type == Match3Item.Type.XXX);
+		// more craft types than free cells: the cell takes one of them
+		m = Board("ab.", "cde", "fab");
+		List<Match3Item> crafts = new List<Match3Item> { Match3Item.Create(Match3Item.Type.CRAFT), Match3Item.Create(Match3Item.Type.STONE) };
+		Match3Item.Type got = Assert.Single(m.gameObject.AddComponent<Match3Generator>().GetItems(m, protos, crafts, 0)).type;
+		Assert.True(got == Match3Item.Type.CRAFT || got == Match3Item.Type.STONE);
 	}
 
 	[Fact]

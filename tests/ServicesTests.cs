@@ -60,11 +60,20 @@ public class ServicesTests {
 		root.MessageManager("FAIL");
 		PlayLevel(2);
 		root.MessageManager("MENU_MESSAGE_MAIN");
+		// a level out of time fails once: a win message after it counts no more
+		LEVELS.GetLevel(3).timeCooper = 1;
+		try {
+			PlayLevel(3);
+			Host.Run(1.5f);
+			root.MessageManager("WIN");
+		} finally {
+			LEVELS.GetLevel(3).timeCooper = 0;
+		}
 
 		string[] got = AnalyticsAgent.Events.Select(e => e.name + " " + e.parameters["level"]).ToArray();
 		Assert.Equal(new[] {
 			"Level.Start scene-0-1", "Level.Complete scene-0-1", "Level.Start scene-0-2", "Level.Failed scene-0-2",
-			"Level.Start scene-0-3", "Level.Abort scene-0-3"
+			"Level.Start scene-0-3", "Level.Abort scene-0-3", "Level.Start scene-0-4", "Level.Failed scene-0-4"
 		}, got);
 		Assert.Equal("1", AnalyticsAgent.Events[1].parameters["stars"]);
 	}

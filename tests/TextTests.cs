@@ -118,9 +118,9 @@ public class TextTests {
 		GameObject circle = ObjBase.findWithNameDeep(go, "PROGRESS-CIRCLE");
 		Assert.Equal(0.5f, circle.GetComponent<ProgressBarCircle>().fill);
 		Assert.Equal(new[] { "font-0050.png", "font-0048.png" }, Glyphs(ObjBase.findWithNameDeep(circle, "txt").GetComponent<ObjectText>()));
-		// The first star at a quarter turn counterclockwise from the top.
+		// The first star at a quarter turn clockwise from the top.
 		Vector3 dot1 = ObjBase.findWithNameDeep(go, "star-dot-1").transform.localPosition;
-		Assert.Equal(-70f, dot1.x, 3);
+		Assert.Equal(70f, dot1.x, 3);
 		Assert.Equal(0f, dot1.y, 3);
 		string[] pics = new string[3];
 		for (int i = 0; i < 3; i++) {

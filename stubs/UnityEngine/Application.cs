@@ -39,8 +39,9 @@ namespace UnityEngine {
 	}
 
 	/// <summary>
-	/// An HTTP GET. It is sent at once; the first read of isDone, error or bytes waits for the answer (10 s at most),
-	/// so runs do not depend on the network's timing. Env UNITY_WWW_HOSTS="name=127.0.0.1:PORT,..." maps host names.
+	/// An HTTP GET. It is sent at once; the first read of isDone waits up to a second of real time for the answer, so a
+	/// quick answer lands in the frame that polls it, and later polls do not wait: a slower answer lets game time run on.
+	/// error and bytes wait for the answer (10 s at most). Env UNITY_WWW_HOSTS="name=127.0.0.1:PORT,..." maps host names.
 	/// </summary>
 	public class WWW {
 		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
@@ -56,7 +57,14 @@ namespace UnityEngine {
 			catch (Exception e) { err = e.Message; }
 		}
 
-		public bool isDone { get { Finish(); return true; } }
+		TimeSpan wait = TimeSpan.FromSeconds(1);
+		public bool isDone {
+			get {
+				if (task != null && !((IAsyncResult)task).AsyncWaitHandle.WaitOne(wait)) { wait = TimeSpan.Zero; return false; }
+				Finish();
+				return true;
+			}
+		}
 		public string error { get { Finish(); return err; } }
 		public byte[] bytes { get { Finish(); return data; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
