@@ -74,7 +74,6 @@ public class BALLANCE : XMLStoreClass {
         }        
     }
     public static RecordChest GetRandomChest(RecordChest.Type type) {
-        RecordChest chest = new RecordChest();
         switch (type) {
             case RecordChest.Type.TINY: {
                 int max = GetBallance().cc.ingame;
@@ -89,12 +88,12 @@ public class BALLANCE : XMLStoreClass {
                 return new RecordChest() {type = type, money = new Money() {ingame = money}};
             }
             case RecordChest.Type.SILVER: {
-                int max_inggame = GetBallance().cs.ingame;
-                int max_spceial = GetBallance().cs.special;
+                int max_ingame = GetBallance().cs.ingame;
+                int max_special = GetBallance().cs.special;
                 // The range is symmetric around zero, so about half the rolls clamp to 0 coins,
                 // and then special money is paid instead.
-                int money_ingame = Mathf.Max(0, UnityEngine.Random.Range(-max_inggame, max_inggame));
-                int money_special = money_ingame > 0 ? 0 : UnityEngine.Random.Range(1, max_spceial);
+                int money_ingame = Mathf.Max(0, UnityEngine.Random.Range(-max_ingame, max_ingame));
+                int money_special = money_ingame > 0 ? 0 : UnityEngine.Random.Range(1, max_special);
                 return new RecordChest() {type = type, money = new Money() {
                         ingame = money_ingame,
                         special = money_special

@@ -56,9 +56,9 @@ public class ControlLife : ObjBase {
                     int txt_sec = Mathf.Max(0, BALLANCE.LIFE_RESTORE_TIME - seconds);
                     txt.gameObject.SetActive(true);
                     int minutes = Mathf.FloorToInt(txt_sec / 60f);
-                    int sec1 = txt_sec - (minutes * 60);
+                    int secPart = txt_sec - (minutes * 60);
                     string strM = (minutes<10 ? "0" + minutes.ToString() : minutes.ToString());
-                    string strS = (sec1<10 ? "0" + sec1.ToString() : sec1.ToString());
+                    string strS = (secPart<10 ? "0" + secPart.ToString() : secPart.ToString());
                     txt.setTextAll(strM + ":" + strS);
                     txt.redraw();
                 } else

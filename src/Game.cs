@@ -208,15 +208,15 @@ public class Game : ObjBase
 	{
 		string resName = "INTERFACE";
 		
-		GameObject Interface = findWithNameDeep(resName);
+		GameObject interfaceObj = findWithNameDeep(resName);
 		
-		if (Interface == null)
+		if (interfaceObj == null)
 		{
-			Interface = Instantiate(Resources.Load(resName), transform.position, transform.rotation) as GameObject;
+			interfaceObj = Instantiate(Resources.Load(resName), transform.position, transform.rotation) as GameObject;
 		}
-		Interface.transform.parent = transform;
-		Interface.name = resName;
-		interFace = Interface.GetComponent<Interface>();
+		interfaceObj.transform.parent = transform;
+		interfaceObj.name = resName;
+		interFace = interfaceObj.GetComponent<Interface>();
 
 
 		if (currLevel != null && currLevel.timeCooper > 0)
@@ -288,7 +288,7 @@ public class Game : ObjBase
 
 	void OnBuyLife()
 	{
-		ACCOUNT.AddLife(5);
+		ACCOUNT.AddLife(BALLANCE.MAX_LIFE);
 		ACCOUNT.DecMoney(new Money() {ingame = BALLANCE.LIFE_COST});
 		// The intro is reopened, and it now sees at least one life.
 		outMenuIntro();
@@ -585,14 +585,14 @@ public class Game : ObjBase
 	{
 		string cameraTag = "MainCamera";
 		Transform cameraTrans = findSingleWithTag(gameObject.transform, cameraTag);
-		GameObject mainBPCamera = cameraTrans != null ? cameraTrans.gameObject : null;
-		if (mainBPCamera == null && PUBLIC.DARKNESS != null)
+		GameObject mainCamera = cameraTrans != null ? cameraTrans.gameObject : null;
+		if (mainCamera == null && PUBLIC.DARKNESS != null)
 		{
-			mainBPCamera = findSingleWithTag(PUBLIC.DARKNESS.transform.parent, cameraTag).gameObject;
+			mainCamera = findSingleWithTag(PUBLIC.DARKNESS.transform.parent, cameraTag).gameObject;
 		}
 
 
-		if (mainBPCamera != null)
+		if (mainCamera != null)
 		{
 			GameObject[] cameras = GameObject.FindGameObjectsWithTag(cameraTag);
 			if (cameras != null)
@@ -602,7 +602,7 @@ public class Game : ObjBase
 					for(int i = 0; i < cameras.Length; i++)
 					{
 						GameObject obj = cameras[i];
-						if (obj == mainBPCamera)
+						if (obj == mainCamera)
 						{
 							obj.transform.parent = ObjBase.ROOT.transform;
 							Camera cam = obj.GetComponent<Camera>();
@@ -832,7 +832,7 @@ public class Game : ObjBase
 			int fails = ACCOUNT.GetFailsInRow(currLevel.id);
 			// The ratio is capped at 1. For example, 2 fails out of 5 gives 0.4, and 7 fails gives
 			// 1.
-			return Mathf.Min(1, (float)fails / (float)failsMax);
+			return Mathf.Min(1, (float)fails / failsMax);
 		}
 		else
 		{

@@ -22,7 +22,7 @@ public class Interface : ObjBase {
 	private bool blocked;
 	//--------------------------------------------
 	private void Awake() {
-		attachButonAction("button-pause", onPause);
+		attachButtonAction("button-pause", onPause);
 		//-----------------------------
 		progressCircle = this.findWithNameDeep("PROGRESS-CIRCLE").GetComponent<ProgressBarCircle>();
 		//--------------------------
@@ -38,7 +38,7 @@ public class Interface : ObjBase {
 		//--------------------------
 		effectStars = new ObjectPlayAnimation[effectStarProtos.Length];
 		for (int i = 0; i < effectStarProtos.Length; ++i) {
-			GameObject go = Instantiate(effectStarProtos[i]) as GameObject;
+			GameObject go = Instantiate(effectStarProtos[i]);
 			go.transform.position = Vector3.back * 10.0f;
 			go.transform.parent = this.transform;
 			effectStars[i] = go.GetComponent<ObjectPlayAnimation>();
@@ -71,7 +71,7 @@ public class Interface : ObjBase {
 		}
 	}
 	//-------------------------
-	protected void attachButonAction(string objName, System.Action action) {
+	protected void attachButtonAction(string objName, System.Action action) {
 		GameObject go = this.findWithNameDeep(objName);
 		if (go != null) {
 			if (action != null) {

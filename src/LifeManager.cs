@@ -39,8 +39,8 @@ public class LifeManager : MonoBehaviour
 		if (diffLife > 0) {
 			float maxTime = diffLife * BALLANCE.LIFE_RESTORE_TIME;
 			// Example: 2 missing lives at 300 s each with 250 s elapsed leaves 350 s until full.
-			float leastTimeSec = Mathf.Max (0, maxTime - (float)diffTime);
-			return leastTimeSec;
+			float leftTimeSec = Mathf.Max (0, maxTime - (float)diffTime);
+			return leftTimeSec;
 		}
 		return 0;
 	}
@@ -49,11 +49,11 @@ public class LifeManager : MonoBehaviour
 	{
 		// 経過時間による体力の経過
 		if (ACCOUNT.GetLife () < BALLANCE.MAX_LIFE) {
-			TicLife ();
+			TickLife ();
 		}
 	}
 
-	private void TicLife(){
+	private void TickLife(){
 		double seconds = getLifeSeconds ();
 		int addLife = Mathf.FloorToInt ((float)seconds / BALLANCE.LIFE_RESTORE_TIME);
 		if (addLife > 0) {
@@ -69,9 +69,9 @@ public class LifeManager : MonoBehaviour
 
 	public TimeSpan getLifeTimeSpan(){
 		long ticks = ACCOUNT.GetLifeSpendTime();
-		DateTime lifeTime = DateTime.UtcNow;
+		DateTime now = DateTime.UtcNow;
 		DateTime spendTime = DateTime.FromFileTimeUtc (ticks);
-		TimeSpan diffTime = (lifeTime - spendTime);
+		TimeSpan diffTime = (now - spendTime);
 		return diffTime;
 	}
 
@@ -79,10 +79,10 @@ public class LifeManager : MonoBehaviour
 		if (ACCOUNT.GetLife () >= BALLANCE.MAX_LIFE) {
 			return 0;
 		}
-		double restoreCount = getLifeTimeSpan ().TotalSeconds;
+		double seconds = getLifeTimeSpan ().TotalSeconds;
 		// A spend time in the future yields a negative span, treated as zero.
-		if (restoreCount > 0) {
-			return restoreCount;
+		if (seconds > 0) {
+			return seconds;
 		}
 		return 0;
 	}
@@ -90,7 +90,7 @@ public class LifeManager : MonoBehaviour
 	void Update ()
 	{
 		if (ACCOUNT.GetLife () < BALLANCE.MAX_LIFE) {
-			TicLife ();
+			TickLife ();
 		}
 	}
 }
