@@ -34,7 +34,7 @@ public class ControlWeapon : ObjBase {
 			GameObject proto = ObjectMatch3Item.GetItemIcon(type);
 			if (proto == null)
 				return;
-			GameObject icon = (GameObject)Instantiate(proto);
+			GameObject icon = Instantiate(proto);
 			icon.name = proto.name;
 			icon.transform.parent = transform;
 			icon.transform.localScale = Vector3.one * 0.8f;

@@ -383,14 +383,13 @@ public class GameMatch3 : Game
                         // Cell id is row-major over i: id = i + j * width. Example: width 8, cell
                         // (2, 3) gives 26.
                         int id = i + j * matrix.GetLength(0);
-                        GameObject go = null;
-                        Match3Cell matrixItem = new Match3Cell() { id = id, cell = item, bg = go };
-                        matrixItem.onTouch = onItemTouch;
-                        matrixItem.onRelease = onItemRelease;
-                        matrixItem.matrix = matrix;
-                        if (matrixItem.audioLanding == null)
-                            matrixItem.audioLanding = this.audioLanding;
-                        matrix.AddCell(i, j, matrixItem);
+                        Match3Cell matrixCell = new Match3Cell() { id = id, cell = item, bg = null };
+                        matrixCell.onTouch = onItemTouch;
+                        matrixCell.onRelease = onItemRelease;
+                        matrixCell.matrix = matrix;
+                        if (matrixCell.audioLanding == null)
+                            matrixCell.audioLanding = this.audioLanding;
+                        matrix.AddCell(i, j, matrixCell);
                         break;
                     }
                 }
@@ -948,7 +947,7 @@ public class GameMatch3 : Game
         if (proto != null)
         {
             // create person instance
-            GameObject item = (GameObject)Instantiate(proto);
+            GameObject item = Instantiate(proto);
             ObjectMatch3Item itemM = item.GetComponent<ObjectMatch3Item>();
             itemM.itemMatch3 = itemM3;
             itemM3.item = itemM.gameObject;
@@ -1014,7 +1013,7 @@ public class GameMatch3 : Game
                 // Same staggering as in BurnByType: item i of n leaves at burnTime/3 +
                 // 2*(i/n)*burnTime/3, so every fly-out ends before IEBurnComplete fires at
                 // burnTime.
-                float dt = burnTime / 3 + 2 * ((float)i / (float)items.Count) * burnTime / 3;
+                float dt = burnTime / 3 + 2 * ((float)i / items.Count) * burnTime / 3;
                 OutFly(items[i], dt);
                 scoreTotal.Add(items[i].type);
             }
@@ -1070,7 +1069,7 @@ public class GameMatch3 : Game
                                     // the burn result starts its own burn with extra set and no
                                     // continuation, so only the outermost call waits and signals
                                     // completion.
-                                    List<Match3Item> subItems = BurnByType((int)pnt.i, (int)pnt.j, (int)v.y, (int)v.x, burnItems[i].GetBurnType(), null, true);
+                                    List<Match3Item> subItems = BurnByType(pnt.i, pnt.j, (int)v.y, (int)v.x, burnItems[i].GetBurnType(), null, true);
                                     burnItems[i].Activate((int)v.y, (int)v.x, subItems, extra);
                                 }
                             }
@@ -1079,7 +1078,7 @@ public class GameMatch3 : Game
                                 // Fly-out delays spread from a third of burnTime up to almost the
                                 // full burnTime by position in the list. Example: burnTime 1 and 3
                                 // items give 0.33, 0.56 and 0.78 seconds.
-                                float dt = burnTime / 3 + 2 * ((float)i / (float)burnItems.Count) * burnTime / 3;
+                                float dt = burnTime / 3 + 2 * ((float)i / burnItems.Count) * burnTime / 3;
                                 OutFly(burnItems[i], dt);
                                 scoreTotal.Add(burnItems[i].type);
                             }
@@ -1127,10 +1126,10 @@ public class GameMatch3 : Game
 
     void ItemsSteps()
     {
-        List<Match3Item> regular = matrix.DoAutoSteps();
-        if (regular != null)
+        List<Match3Item> moved = matrix.DoAutoSteps();
+        if (moved != null)
         {
-            foreach (Match3Item item in regular)
+            foreach (Match3Item item in moved)
             {
                 if (item != null)
                     item.GoBack();
@@ -1202,16 +1201,16 @@ public class GameMatch3 : Game
                                 // the j axis.
                                 if (Mathf.Abs(di) > Mathf.Abs(dj))
                                 {
-                                    di = (int)Mathf.Sign((float)di);
+                                    di = (int)Mathf.Sign(di);
                                     dj = 0;
                                 }
                                 else
                                 {
                                     di = 0;
-                                    dj = (int)Mathf.Sign((float)dj);
+                                    dj = (int)Mathf.Sign(dj);
                                 }
                                 // The hero fires along the swipe, as Match3Auto fires it.
-                                List<Match3Item> burnItems = BurnByType((int)pnt.i, (int)pnt.j, di, dj, item.GetBurnType(), onComplete, true);
+                                List<Match3Item> burnItems = BurnByType(pnt.i, pnt.j, di, dj, item.GetBurnType(), onComplete, true);
                                 item.Activate(di, dj, burnItems, true);
                                 // The continuation is handed to the first special item's burn
                                 // only; clearing it stops later items and the person or plain path
@@ -1281,7 +1280,6 @@ public class GameMatch3 : Game
             AudioClip audio = GetAudioClip(person, state);
             if (audio != null)
             {
-                ObjectMatch3Item itemM = person.item.GetComponent<ObjectMatch3Item>();
                 SoundManagerSingle.PlaySound(audio);
             }
         }
@@ -1310,7 +1308,6 @@ public class GameMatch3 : Game
     {
         if (person != null && person.cell != null)
         {
-            GameObject proto = protoTrace;
             List<Vector3> points = new List<Vector3>();
             foreach (Match3Cell cell in person_cells)
             {
@@ -1322,7 +1319,7 @@ public class GameMatch3 : Game
             int farIndex = GetFarIndex(points, pTo);
             for (int i = 0; i < points.Count; i++)
             {
-                GameObject itemTrace = (GameObject)Instantiate(proto);
+                GameObject itemTrace = Instantiate(protoTrace);
                 itemTrace.transform.position = points[i];
                 ObjectGoTo objGoTo = itemTrace.AddComponent<ObjectGoTo>();
                 // Only the trace starting at the point nearest the target carries the completion

@@ -29,35 +29,35 @@ public class Match3Auto:ObjBase {
         if (persons != null && persons.Count > 0) {
             Match3Item person = persons [UnityEngine.Random.Range (0, persons.Count)];
             Match3Cell cell = person.cell;
-            Index i1 = matrix.GetCellIndex (cell);
-            Index i2 = new Index (0, 0);
+            Index heroIndex = matrix.GetCellIndex (cell);
+            Index dir = new Index (0, 0);
             // Direction points toward the board centre on each axis: a cell in the lower half (i+1
             // <= rows/2) gets +1, otherwise -1. On 8 rows, i=3 gives +1 and i=4 gives -1.
-            if (i1.i + 1 > matrix.GetLength (0) / 2)
-                i2.i = -1;
+            if (heroIndex.i + 1 > matrix.GetLength (0) / 2)
+                dir.i = -1;
             else
-                i2.i = 1;
-            if (i1.j + 1 > matrix.GetLength (1) / 2)
-                i2.j = -1;
+                dir.i = 1;
+            if (heroIndex.j + 1 > matrix.GetLength (1) / 2)
+                dir.j = -1;
             else
-                i2.j = 1;
+                dir.j = 1;
             // Keep only one axis so the direction is a straight line: the j component is dropped
             // when |i| > |j|, otherwise the i component is dropped.
-            if (Mathf.Abs (i1.i) > Mathf.Abs (i1.j))
-                i2.j = 0;
+            if (Mathf.Abs (heroIndex.i) > Mathf.Abs (heroIndex.j))
+                dir.j = 0;
             else
-                i2.i = 0;
+                dir.i = 0;
             // If the cell next to the hero in the chosen direction cannot burn, fire the opposite
             // way instead. The reversed target is not checked again.
-            if (!IsBurnableCell (i1.i + i2.i, i1.j + i2.j)) {
-                i2.i *= -1;
-                i2.j *= -1;
+            if (!IsBurnableCell (heroIndex.i + dir.i, heroIndex.j + dir.j)) {
+                dir.i *= -1;
+                dir.j *= -1;
             }
             // The hero is ejected before Burn so its own cell is treated as empty during the burn.
             cell.EjectItem ();
-            Match3Result res = matrix.Burn (i1.i, i1.j, i2.i, i2.j, person.GetBurnType (), false);
+            Match3Result res = matrix.Burn (heroIndex.i, heroIndex.j, dir.i, dir.j, person.GetBurnType (), false);
             if (res != null && res.items != null) {
-                person.Activate (i2.i, i2.j, res.items, false);
+                person.Activate (dir.i, dir.j, res.items, false);
                 StartCoroutine (IECompleteStep (0.2f, onItemRelease, res));
             } else {
                 Debug.Log ("---no items--- res=" + res);

@@ -15,8 +15,6 @@ public class Match3Generator:ObjBase {
     public List<Match3Item> GetItems (Match3Matrix curr_matrix, GameObject[] items_protos_objs, GameObject[] craft_protos_objs, int combsCount) {
         List<Match3Item> items_protos = GetMatch3Items (items_protos_objs);
         List<Match3Item> craft_protos = GetMatch3Items (craft_protos_objs);
-        // count is computed but never used.
-        int count = craft_protos != null ? craft_protos.Count : 0;
         return GetItems (curr_matrix, items_protos, craft_protos, combsCount);
     }
 
@@ -92,11 +90,11 @@ public class Match3Generator:ObjBase {
                 // cells allow at most 3. Each pattern still comes out at no less than one.
                 int max_possible_combs_count = cells_list.Count / 3 - 1;
                 int combs_count = Mathf.Max (1, Mathf.Min (max_possible_combs_count, combs_required - curr_match_count));
-                Randomizer r1 = new Randomizer (items_types.Count);
+                Randomizer types_randomizer = new Randomizer (items_types.Count);
                 for (int i = 0; i < combs_count; i++) {
                     byte[,] comb = Match3Action.GetRandomStepComb ();
-                    int index = r1.GetRandom ();
-                    bool res = InsertCombination (matrix, comb, items_types [index]);
+                    int index = types_randomizer.GetRandom ();
+                    InsertCombination (matrix, comb, items_types [index]);
                 }
             }
         }
@@ -163,9 +161,9 @@ public class Match3Generator:ObjBase {
                 Match3Cell c1 = from_matrix.GetCell (i, j);
                 if (c1 != null) {
                     Match3Item.Type type = c1.GetItemType ();
-                    Match3Item obj = Match3Item.Create (type, null);
+                    Match3Item item = Match3Item.Create (type, null);
                     Match3Cell c2 = new Match3Cell ();
-                    c2.AddItem (obj);
+                    c2.AddItem (item);
                     to_matrix.AddCell (i, j, c2);
                 } else
                     to_matrix.AddCell (i, j, null);
@@ -251,8 +249,8 @@ public class Match3Generator:ObjBase {
         if (core_cell == null)
             return null;
         Index i0 = matrix.GetCellIndex (core_cell);
-        List<Match3Item.Type> items = new List<Match3Item.Type> ();
-        items.AddRange (type_list);
+        List<Match3Item.Type> allowed_types = new List<Match3Item.Type> ();
+        allowed_types.AddRange (type_list);
         List<Match3Cell> cells = new List<Match3Cell> ();
         for (int i = i0.i - 1; i <= i0.i + 1; i++) {
             for (int j = i0.j - 1; j <= i0.j + 1; j++) {
@@ -262,16 +260,16 @@ public class Match3Generator:ObjBase {
                         if (cell.GetItemType () == Match3Item.Type.XXX) {
                             cells.Add (cell);
                         }
-                        items.Remove (cell.GetItemType ());
+                        allowed_types.Remove (cell.GetItemType ());
                     }
                 }
             }
         }
-        if (items.Count < 1) {
-            items = type_list;
+        if (allowed_types.Count < 1) {
+            allowed_types = type_list;
         }
-        int n = Random.Range (0, items.Count);
-        Match3Item.Type type = items [n];
+        int n = Random.Range (0, allowed_types.Count);
+        Match3Item.Type type = allowed_types [n];
         Match3Item new_item = Match3Item.Create (type, null);
         matrix.AddItem (i0.i, i0.j, new_item);
         if (cells.Count > 0)

@@ -605,7 +605,7 @@ public class Match3Matrix : ObjBase {
 				
 				if( proto != null ) {
 					
-					obj = (GameObject) GameObject.Instantiate( proto );
+					obj = GameObject.Instantiate( proto );
 				}
 				
 				item = Match3Item.Create( itemType, obj );
@@ -634,7 +634,7 @@ public class Match3Matrix : ObjBase {
 			
 			GameObject proto = itemsProtos[ind];
 			
-			GameObject obj = (GameObject) GameObject.Instantiate( proto );
+			GameObject obj = GameObject.Instantiate( proto );
 			
 			obj.name = proto.name;
 
@@ -1028,7 +1028,7 @@ public class Match3Matrix : ObjBase {
 
 	public List<Match3Cell> GetCellsWithout( Match3Item.Type type ) {
 		
-		List<Match3Cell> cellsNeweapon = new List<Match3Cell>();
+		List<Match3Cell> cellsWithout = new List<Match3Cell>();
 		
 		foreach( Match3Cell m3c in cells ) {
 			
@@ -1036,14 +1036,14 @@ public class Match3Matrix : ObjBase {
 				
 				if( m3c.GetItemType() != type ) {
 					
-					cellsNeweapon.Add( m3c );
+					cellsWithout.Add( m3c );
 				}
 			}
 		}
 		
-		if( cellsNeweapon.Count > 0 ) {
+		if( cellsWithout.Count > 0 ) {
 			
-			return cellsNeweapon;
+			return cellsWithout;
 		}
 		
 		return null;
@@ -1209,18 +1209,18 @@ public class Match3Matrix : ObjBase {
 
 				} else {
 
-					int num = cells[i, j].GetItemTypeInt();
+					int typeInt = cells[i, j].GetItemTypeInt();
 
-					if( num < 10 ) {
+					if( typeInt < 10 ) {
 
 						toString += "00";
 
-					} else if( num < 100 ) {
+					} else if( typeInt < 100 ) {
 
 						toString += "0";
 					}
 
-					toString += num;
+					toString += typeInt;
 				}
 
 				toString += ",";

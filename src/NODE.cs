@@ -86,19 +86,19 @@ public class Node {
 	}
 
 	public Node findNode(Vector3 point) {
-		zzz = 0;
+		searchCallCount = 0;
 		return findNode(this, point);
 	}
 	/// <summary>
 	/// Shared recursion counter reset by each public entry point; it is static, so concurrent or
 	/// nested searches would share one budget.
 	/// </summary>
-	private static float zzz = 0;
+	private static float searchCallCount = 0;
 	private static Node findNode(Node enterNode, Vector3 point, Node passedNodes) {
-		zzz++;
+		searchCallCount++;
 		// Caps recursion at 1000 calls per search; a larger graph yields null here even if the
 		// point exists.
-		if(zzz > 1000) {
+		if(searchCallCount > 1000) {
 			Debug.LogError("Node: overcycling!");
 			return null;
 		}
@@ -129,7 +129,7 @@ public class Node {
 		return null;
 	}
 	public static Node findNode(Node enterNode, Vector3 point) {
-		zzz = 0;
+		searchCallCount = 0;
 		return findNode(enterNode, point, null);
 	}
 
@@ -185,7 +185,7 @@ public class Node {
 	/// returned, but the search does not go past a matching node.
 	/// </summary>
 	public Node[] findNodes(Vector3 point, float precision) {
-		zzz = 0;
+		searchCallCount = 0;
 		return findNodes(this, point, null, precision);
 	}
 
@@ -202,8 +202,8 @@ public class Node {
 	}
 
 	private static Node[] findNodes(Node enterNode, Vector3 point, Node passedNodes, float precision) {
-		zzz++;
-		if(zzz > 1000) {
+		searchCallCount++;
+		if(searchCallCount > 1000) {
 			Debug.LogError("Node: overcycling!");
 			return null;
 		}
@@ -242,7 +242,7 @@ public class Node {
 		return findNodes(enterNode, point, passedNodes, 0);
 	}
 	public static Node[] findNodes(Node enterNode, Vector3 point) {
-		zzz = 0;
+		searchCallCount = 0;
 		return findNodes(enterNode, point, null);
 	}
 
@@ -250,12 +250,12 @@ public class Node {
 		return GetNodeList(this);
 	}
 	public static Node[] GetNodeList(Node enterNode) {
-		zzz = 0;
+		searchCallCount = 0;
 		return GetNodeList(enterNode, null);
 	}
 	private static Node[] GetNodeList(Node enterNode, Node passedNodes) {
-		zzz++;
-		if(zzz > 1000) {
+		searchCallCount++;
+		if(searchCallCount > 1000) {
 			Debug.LogError("Node: overcycling!");
 			return null;
 		}
@@ -298,10 +298,10 @@ public class Node {
 	/// Ties keep the first node found, and null is returned only if the list is empty, which it is
 	/// not for a non-null root under the recursion cap.
 	/// </summary>
-	public static Node GetNearestNode(Node nodes, Vector3 pos) {
+	public static Node GetNearestNode(Node enterNode, Vector3 pos) {
 		Node res = null;
 		float resDist = float.MaxValue;
-		Node[] arr = nodes.getNodeList();
+		Node[] arr = enterNode.getNodeList();
 		foreach(Node node in arr) {
 			float dist = (pos - node.point).magnitude;
 			if(dist < resDist) {
@@ -388,50 +388,50 @@ public class Node {
 		done.AddRange(doneList);
 		AddNode(nodeFrom, done);
 
-		List<Node> var = new List<Node>(){nodeFrom};
+		List<Node> path = new List<Node>(){nodeFrom};
 
 		if(nodeFrom != nodeTo) {
 			// Limits the number of expanded nodes to about 1000 for one GetPath call; past that a
 			// branch reports no path.
-			if(tmp > 1000) {
+			if(pathExpandCount > 1000) {
 				Debug.Log("OVERFLOW!");
 				return null;
 			}
 			if(nodeFrom.nodes != null) {
-				tmp++;
-				List<Node> arr = null;
+				pathExpandCount++;
+				List<Node> shortest = null;
 				foreach(Node node in nodeFrom.nodes) {
 					if(!HasNode(node, done)) {
 						List<Node> track = GetPath(node, nodeTo, done);
 						if(track != null) {
 							// On equal length the earliest neighbour's path wins.
-							if(arr == null || arr.Count > track.Count) {
-								arr = track;
+							if(shortest == null || shortest.Count > track.Count) {
+								shortest = track;
 							}
 						}
 					}
 				}
 				// No neighbour reaches the target, so this branch fails.
-				if(arr == null) {
+				if(shortest == null) {
 					return null;
 				}
-				var.AddRange(arr);
+				path.AddRange(shortest);
 			} else {
 				// A dead end that is not the target is no path.
 				return null;
 			}
 		}
 
-		return var;
+		return path;
 	}
-	private static int tmp = 0;
+	private static int pathExpandCount = 0;
 	/// <summary>
 	/// Returns the node list from nodeFrom to nodeTo inclusive, or null if unreachable.
 	/// </summary>
 	public static List<Node> GetPath(Node nodeFrom, Node nodeTo) {
 		List<Node> list = new List<Node>();
 		list.Add(nodeFrom);
-		tmp = 0;
+		pathExpandCount = 0;
 		return GetPath(nodeFrom, nodeTo, list);
 	}
 

@@ -35,7 +35,7 @@ public class ProgressMatch3 : ObjBase {
 				proto = ObjectMatch3Item.GetItemIcon(type);
 			Vector3 place = Vector3.right * STEP * (n - (types.Count - 1) * 0.5f);
 			if (proto != null) {
-				GameObject icon = (GameObject)Instantiate(proto);
+				GameObject icon = Instantiate(proto);
 				icon.name = proto.name;
 				icon.transform.parent = transform;
 				icon.transform.localPosition = place;
