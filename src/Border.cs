@@ -33,10 +33,10 @@ public class Border : ObjBase {
     /// </summary>
     private void shift(GameObject obj) {
         float ratio = (float)Screen.height / Screen.width / 1.33333334f;
-        float targetY = TouchObject.screenToWorldY(Screen.height / 2f);
-        float reverseTargetY = targetY / ratio;
-        float deltaY = targetY - reverseTargetY;
-        Debug.Log(Camera2D.targetHeight + " real=" + Screen.height + " targetY=" + reverseTargetY + " realY=" + targetY);
+        float realY = TouchObject.screenToWorldY(Screen.height / 2f);
+        float targetY = realY / ratio;
+        float deltaY = realY - targetY;
+        Debug.Log(Camera2D.targetHeight + " real=" + Screen.height + " targetY=" + targetY + " realY=" + realY);
         Vector3 delta = deltaY * Vector3.up;
         if (obj.transform.localPosition.y < 0)
             delta = deltaY * Vector3.down;

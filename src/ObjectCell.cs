@@ -83,7 +83,7 @@ public class ObjectCell : TouchObject {
 			}
 		}
 		
-		int stars = ACCOUNT.GetStars(level.id);
+		int starsEarned = ACCOUNT.GetStars(level.id);
 		
 		// The first level is always open; any other opens only when the level before it has at
 		// least one star.
@@ -100,9 +100,9 @@ public class ObjectCell : TouchObject {
 
 		if (isOpened) {
 			for(int i = 0; i < this.stars.Length; i ++) {
-				if (stars > 0) {
+				if (starsEarned > 0) {
 					this.stars[i].gameObject.SetActive(true);
-					if (i < stars) {
+					if (i < starsEarned) {
 						if (this.stars[i].sprite != this.starOn) {
 							this.stars[i].sprite = this.starOn;
 						}

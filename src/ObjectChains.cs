@@ -36,7 +36,7 @@ public class ObjectChains : ObjBase {
 			// null check.
 			GameObject newObj = Instantiate(Resources.Load(chainName), pos, rot) as GameObject;
 			newObj.transform.parent = chainLast.transform;
-			newObj.gameObject.AddComponent<HingeJoint>();
+			newObj.AddComponent<HingeJoint>();
 			
 			newObj.GetComponent<Rigidbody>().constraints =  RigidbodyConstraints.FreezePositionZ |  RigidbodyConstraints.FreezeRotationX |  RigidbodyConstraints.FreezeRotationY;
 			
@@ -52,11 +52,10 @@ public class ObjectChains : ObjBase {
 			// Each link gets a HingeJoint when it is created, so from the second link on, the
 			// previous link's hinge is connected to the new link's body.
 			if (chainLast.GetComponent<HingeJoint>() != null) {
-				var hinge = chainLast.GetComponent<HingeJoint>() as HingeJoint;
+				var hinge = chainLast.GetComponent<HingeJoint>();
 				
 				hinge.connectedBody = newObj.GetComponent<Rigidbody>();
 				
-				pos = newObj.transform.localPosition;
 				hinge.anchor = newObj.transform.localPosition;
 				hinge.axis = new Vector3(0, 0, 1);
 			}
@@ -83,7 +82,7 @@ public class ObjectChains : ObjBase {
 			
 			GameObject newObj = Instantiate(Resources.Load(chainName), pos, rot) as GameObject;
 			newObj.transform.parent = chainLast.transform;
-			newObj.gameObject.AddComponent<FixedJoint>();
+			newObj.AddComponent<FixedJoint>();
 			
 			setRigidBody(newObj, chainMass, n);
 
@@ -115,7 +114,7 @@ public class ObjectChains : ObjBase {
 
 	void connectObjects (GameObject mainObj, GameObject slaveObj) {
 		if (mainObj.GetComponent<HingeJoint>() != null) {
-			var hinge = mainObj.GetComponent<HingeJoint>() as HingeJoint;			
+			var hinge = mainObj.GetComponent<HingeJoint>();			
 			hinge.connectedBody = slaveObj.GetComponent<Rigidbody>();
 			
 			hinge.anchor = slaveObj.transform.localPosition;
@@ -134,7 +133,7 @@ public class ObjectChains : ObjBase {
 		if (coreObject.GetComponent<Rigidbody>() == null) {
 			setRigidBody(coreObject, chainMass, 1);
 		}
-		var hinge = mainObj.GetComponent<HingeJoint>() as HingeJoint;
+		var hinge = mainObj.GetComponent<HingeJoint>();
 		hinge.connectedBody = coreObject.GetComponent<Rigidbody>();
 	}
 

@@ -18,13 +18,13 @@ public class ObjectConnect2D : ObjBase {
 
 	float getSize () {
 		float res = 1f;
-		Sprite2D obj = GetComponent<Sprite2D>();
+		Sprite2D sprite = GetComponent<Sprite2D>();
 		
-		if (obj != null) {
+		if (sprite != null) {
 			if (axis.x != 0) {
-				res = obj.getSize().x;
+				res = sprite.getSize().x;
 			} else {
-				res = obj.getSize().y;
+				res = sprite.getSize().y;
 			}
 		}		
 		return res;

@@ -20,7 +20,7 @@ public class ObjectDrag : TouchObject {
 	Vector3 lastPosition;
 		
 
-	Vector3 basePosition = (Vector3)NULL_VECTOR2;
+	Vector3 basePosition = NULL_VECTOR2;
 	Vector2 firstTouchPos = NULL_VECTOR2;
 	// Use this for initialization
 	void Start () {

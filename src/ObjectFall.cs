@@ -17,7 +17,7 @@ public class ObjectFall : TouchObject {
 
    private bool useGravity;
 
-   private Vector3 lastCollisionPoint = (Vector3)TouchObject.NULL_VECTOR2;
+   private Vector3 lastCollisionPoint = TouchObject.NULL_VECTOR2;
    private Vector3[] collisionNormals;
 
    private void Start () {
@@ -54,7 +54,7 @@ public class ObjectFall : TouchObject {
          }
 
          if( killOutside ) {
-            Vector2 screenPoint = (Vector2)Camera.main.WorldToScreenPoint( transform.position );
+            Vector2 screenPoint = Camera.main.WorldToScreenPoint( transform.position );
             // Screen points run from the bottom-left corner; past any edge the object is deleted.
             if( screenPoint.x < 0 || screenPoint.x > Screen.width || screenPoint.y < 0 || screenPoint.y > Screen.height ) {
                Delete();
@@ -111,7 +111,7 @@ public class ObjectFall : TouchObject {
             Vector3 pos = transform.localPosition - lastCollisionPoint;
             Vector3 proj = Vector3.Project( pos, normal );
             if( proj.magnitude > 20f ) {
-               lastCollisionPoint = (Vector3)NULL_VECTOR2;
+               lastCollisionPoint = NULL_VECTOR2;
             }
          }
       }

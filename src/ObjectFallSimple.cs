@@ -40,7 +40,7 @@ public class ObjectFallSimple : TouchObject {
    public void StartFall() {
       basePos = transform.position;
       startTime = Time.time;
-      tapLast = (Vector2)gameObject.transform.position;
+      tapLast = gameObject.transform.position;
       if( sleepOnStart ) {
          sleep = true;
       }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 [RequireComponent(typeof(Rigidbody))]
 public class ObjectFallZ : TouchObject {
-   public Vector3 startSpeed = (Vector3)Vector2.zero;
+   public Vector3 startSpeed = Vector2.zero;
    public float startRotationMin;
    public float startRotationMax;
    public bool sleepOnStart = true;

@@ -6,14 +6,14 @@ public class ObjectFollow : ObjBase {
 
    public float rotationRate = 1f;
    public Vector3 moveRate = Vector3.one;
-   public Vector3 fadeRate = (Vector3)Vector2.zero;
+   public Vector3 fadeRate = Vector2.zero;
    public bool local = true;
 
    /// <summary>
    /// The followed object's start position, so only its movement from there is mirrored.
    /// </summary>
-   private Vector3 posToBase = (Vector3)Vector2.zero;
-   private Vector3 basePos = (Vector3)Vector2.zero;
+   private Vector3 posToBase = Vector2.zero;
+   private Vector3 basePos = Vector2.zero;
 
    private void Start() {
       basePos = transform.localPosition;

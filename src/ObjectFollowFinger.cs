@@ -24,7 +24,7 @@ public class ObjectFollowFinger : ObjBase {
             isDrag = true;
             // Stops any return tween that is still running so it does not fight the drag.
             iTween.Stop( gameObject );
-            Vector3 newPos = Camera.main.ScreenToWorldPoint( (Vector3)fingerPos );
+            Vector3 newPos = Camera.main.ScreenToWorldPoint( fingerPos );
             // Keeps the object's own depth rather than the camera-derived one.
             newPos.z = transform.localPosition.z;
             transform.localPosition = newPos;

@@ -1,26 +1,26 @@
 using UnityEngine;
 
 public class ObjectFollowMatrix : ObjBase {
-   private GameObject objFolowTo;
+   private GameObject objFollowTo;
    public string objectName;
 
    public float rotationRate = 1f;
    public Matrix4x4 moveMatrix;
-   public Vector3 fadeRate = (Vector3)Vector2.zero;
+   public Vector3 fadeRate = Vector2.zero;
 
-   private Vector3 basePos = (Vector3)Vector2.zero;
-   private Vector3 basePosFollow = (Vector3)Vector2.zero;
+   private Vector3 basePos = Vector2.zero;
+   private Vector3 basePosFollow = Vector2.zero;
 
    private void Start() {
-      objFolowTo = GameObject.Find( objectName );
+      objFollowTo = GameObject.Find( objectName );
       // Throws if no object with that name exists; Update checks for null only later.
-      basePosFollow = objFolowTo.transform.localPosition;
+      basePosFollow = objFollowTo.transform.localPosition;
       basePos = transform.localPosition;
    }
 	
    private void Update () {
-      if( objFolowTo != null ) {
-         Vector3 pos = objFolowTo.transform.localPosition - basePosFollow;
+      if( objFollowTo != null ) {
+         Vector3 pos = objFollowTo.transform.localPosition - basePosFollow;
 
          // Only the upper-left 3x3 part is used, so the translation column is ignored.
          Vector4 M0 = moveMatrix.GetRow(0);

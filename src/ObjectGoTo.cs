@@ -61,14 +61,14 @@ public class ObjectGoTo : MonoBehaviour {
    /// <summary>
    /// The last argument is handed on as a duration, just like dt in the other overload.
    /// </summary>
-   public void GoTo( List<Vector3> points, int nFrom, int nTo, float speed, Action<object[]> onComplete, object[] onCompleteParams ) {
+   public void GoTo( List<Vector3> points, int nFrom, int nTo, float dt, Action<object[]> onComplete, object[] onCompleteParams ) {
       List<Vector3> pointList = new List<Vector3>();
       for( int i = 0; i < points.Count; i++ ) {
          pointList.Add( points[i] );
       }
 
       // go to pont
-      Do( pointList, nFrom, nTo, speed, onComplete, onCompleteParams );
+      Do( pointList, nFrom, nTo, dt, onComplete, onCompleteParams );
    }
 
    private void Do( List<Vector3> points, int nFrom, int nTo, float dt, Action<object[]> onComplete, object[] onCompleteParams ) {
@@ -85,10 +85,6 @@ public class ObjectGoTo : MonoBehaviour {
    }
 
    private void DoComplete( object[] parameters ) {
-      List<Vector3> points = (List<Vector3>)parameters[0];
-      int nFrom = (int)parameters[1];
-      int nTo = (int)parameters[2];
-      float dt = (float)parameters[3];
       Action<object[]> onComplete = (Action<object[]>)parameters[4];
       object[] onCompleteParams = (object[])parameters[5];
 
