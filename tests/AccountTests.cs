@@ -153,10 +153,10 @@ public class AccountTests {
 
 		// an answer later than the 5 s timeout: the defaults stay, the late answer is dropped
 		TestWorld.Reset();
-		HttpListener slow = Serve(XMLStoreClass.ToStringEncrypted(new RecordData { lrt = 1500 }), 1500);
+		HttpListener slow = Serve(XMLStoreClass.ToStringEncrypted(new RecordData { lrt = 1500 }), 4000);
 		Boot();
 		Host.Run(5f);
-		Thread.Sleep(700);
+		Thread.Sleep(1500);
 		Host.Run(0.5f);
 		slow.Close();
 		Assert.Equal(30 * 60, BALLANCE.GetBallance().lrt);

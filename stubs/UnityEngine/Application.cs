@@ -39,7 +39,7 @@ namespace UnityEngine {
 	}
 
 	/// <summary>
-	/// An HTTP GET. It is sent at once; the first read of isDone waits up to a second of real time for the answer, so a
+	/// An HTTP GET. It is sent at once; the first read of isDone waits up to 3 s of real time for the answer, so a
 	/// quick answer lands in the frame that polls it, and later polls do not wait: a slower answer lets game time run on.
 	/// error and bytes wait for the answer (10 s at most). Env UNITY_WWW_HOSTS="name=127.0.0.1:PORT,..." maps host names.
 	/// </summary>
@@ -57,7 +57,7 @@ namespace UnityEngine {
 			catch (Exception e) { err = e.Message; }
 		}
 
-		TimeSpan wait = TimeSpan.FromSeconds(1);
+		TimeSpan wait = TimeSpan.FromSeconds(3);
 		public bool isDone {
 			get {
 				if (task != null && !((IAsyncResult)task).AsyncWaitHandle.WaitOne(wait)) { wait = TimeSpan.Zero; return false; }
