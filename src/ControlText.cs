@@ -14,9 +14,9 @@ public class ControlText : TouchObject {
     /// Polls the value every frame and redraws only when the string changes.
     /// </summary>
     protected override void Update_This() {
-        string tmp = getStringValue();
-        if (stringValue != tmp) {
-            stringValue = tmp;
+        string newValue = getStringValue();
+        if (stringValue != newValue) {
+            stringValue = newValue;
             Redraw();
         }
     }

@@ -51,7 +51,7 @@ public class FONT : MonoBehaviour
 	/// <summary>
 	/// Char 160 is the no-break space. It is laid out exactly like an ordinary space.
 	/// </summary>
-	private static char spaceX = Convert.ToChar(160);
+	private static char noBreakSpace = Convert.ToChar(160);
 
 	public static string getMatName(FontType fontType)
 	{
@@ -76,7 +76,7 @@ public class FONT : MonoBehaviour
 	/// </summary>
 	public static string getPicName(char fontChar)
 	{
-		int code = (int)fontChar;
+		int code = fontChar;
 		string s = code.ToString();
 		
 		if (code < 1000)
@@ -103,16 +103,16 @@ public class FONT : MonoBehaviour
 	/// </summary>
 	public static Vector2 getSpaceSize(int size, string baseName, int sizeBase)
 	{
-		TextureMapPlist baseMapList = ResourceManager.getAtlas(baseName);
+		TextureMapPlist baseAtlas = ResourceManager.getAtlas(baseName);
 
-		Vector2 baseItemSize = baseMapList.getItem(getPicName('I')).spriteSize;
-		float k = (float)size / (float)sizeBase;
+		Vector2 baseItemSize = baseAtlas.getItem(getPicName('I')).spriteSize;
+		float k = (float)size / sizeBase;
 		return baseItemSize * k;
 	}
 
 	private static bool isSpace(char c)
 	{
-		if (c == ' ' || c == spaceX)
+		if (c == ' ' || c == noBreakSpace)
 		{
 			return true;
 		}
@@ -161,19 +161,18 @@ public class FONT : MonoBehaviour
 		{
 			if (!isEnter(text[i]))
 			{
-				char c2 = text[i];
-				char c3 = c2;
+				char glyphChar = text[i];
 				if (isSpace(text[i])) 
 				{
 					// A space advances by the width of 'i', but no sprite is created for it
 					// further down.
-					c3 = 'i';
+					glyphChar = 'i';
 				}
 
-				string picName = getPicName(c3);
+				string picName = getPicName(glyphChar);
 				if (picName == null)
 				{
-					Debug.LogWarning("FONT.getText error! char=" + c3 + " from text=" + text + " don't exist!");
+					Debug.LogWarning("FONT.getText error! char=" + glyphChar + " from text=" + text + " don't exist!");
 					picName = getPicName('?');
 				}
 				
@@ -249,12 +248,12 @@ public class FONT : MonoBehaviour
 		// callers set.
 		for (int k = 0; k < textObj.transform.childCount; k++)
 		{
-			Transform T = textObj.transform.GetChild(k);
-			T.position += Vector3.up * yv;
+			Transform child = textObj.transform.GetChild(k);
+			child.position += Vector3.up * yv;
 		}
 		
 		// Scaling comes last because every position above is in sizeBase units.
-		textObj.transform.localScale = Vector3.one * (float)size / (float)sizeBase;
+		textObj.transform.localScale = Vector3.one * size / sizeBase;
 		return textObj;
 	}
 
@@ -262,7 +261,7 @@ public class FONT : MonoBehaviour
 	/// Glyphs start at x = 0. RIGHT subtracts the full row width so the row ends at 0, and CENTER
 	/// subtracts half of it.
 	/// </summary>
-	private static void shiftRow(ArrayList row, Align align, int dW)
+	private static void shiftRow(ArrayList row, Align align, int rowWidth)
 	{
 		float dx = 0;
 		switch (align)
@@ -271,10 +270,10 @@ public class FONT : MonoBehaviour
 			dx = 0;
 			break;
 		case Align.CENTER:
-			dx = dW / 2.0f;
+			dx = rowWidth / 2.0f;
 			break;
 		case Align.RIGHT:
-			dx = dW;
+			dx = rowWidth;
 			break;
 		}
 		

@@ -21,8 +21,8 @@ public class MenuOtherApps : Menu {
 
 	protected override void init()
 	{
-		buttonLeft = attachTapAction ("button-left", new System.Action (onLeft));
-		buttonRight = attachTapAction ("button-right", new System.Action (onRight));
+		buttonLeft = attachTapAction ("button-left", onLeft);
+		buttonRight = attachTapAction ("button-right", onRight);
 		
 		for (int i=0; i<appsItems.Length; i++)
 		{
@@ -103,10 +103,10 @@ public class MenuOtherApps : Menu {
 		}
 	}
 	
-	void setData(GameObject obj, RecordAppsData appsData, Texture tex)
+	void setData(GameObject obj, RecordAppsData appData, Texture tex)
 	{		
-		SetText (obj, "txt-name", appsData.app_name);
-		SetText (obj, "txt-about", PUBLIC.formatString (appsData.about, 25));		
+		SetText (obj, "txt-name", appData.app_name);
+		SetText (obj, "txt-about", PUBLIC.formatString (appData.about, 25));		
 		
 		var icon = ObjBase.findWithNameDeep (obj, "icon");
 		icon.GetComponent<Renderer> ().material.SetTexture ("_MainTex", tex);
@@ -142,7 +142,7 @@ public class MenuOtherApps : Menu {
 		
 	void onTapApp(int id)
 	{	
-		int currId=-1;		
+		int slotIndex=-1;		
 		appURL = null;
 		
 		for (int i=0; i<appsItems.Length; i++)
@@ -151,13 +151,13 @@ public class MenuOtherApps : Menu {
 			// was touched.
 			if(appsItems[i].GetInstanceID()==id)
 			{
-				currId = i;
+				slotIndex = i;
 			}
 		}
 				
-		if(currId >= 0) {
+		if(slotIndex >= 0) {
             // The slot index is offset by the current page to get the app entry.
-            appURL = appsData[currIndex + currId].googleplay;
+            appURL = appsData[currIndex + slotIndex].googleplay;
 			openURL();
 		} 
     }
@@ -172,7 +172,7 @@ public class MenuOtherApps : Menu {
 	{		
 		if (loaded == true && currIndex >= appsItems.Length) {
 			// The guard above keeps the result at 0 or more, so Max only repeats that bound.
-			currIndex = (int)Mathf.Max (0, currIndex - appsItems.Length);
+			currIndex = Mathf.Max (0, currIndex - appsItems.Length);
 			Redraw ();
 		}
 	}

@@ -54,8 +54,8 @@ public class MenuReplay : Menu {
 			GameObject star = this.findWithNameDeep("star-"+(i+1));
 			if(star!=null)
 			{
-				SpriteTextureMap2D topViewPict = star.GetComponent<SpriteTextureMap2D> ();
-				if(topViewPict != null)
+				SpriteTextureMap2D starSprite = star.GetComponent<SpriteTextureMap2D> ();
+				if(starSprite != null)
 				{
 					var pictName = "star-full.png";
 					// Stars up to the count are full and the rest are empty, so 0 gives three
@@ -64,7 +64,7 @@ public class MenuReplay : Menu {
 					{
 						pictName = "star-empty.png";
 					}
-					topViewPict.setPictureName(pictName);
+					starSprite.setPictureName(pictName);
 				}					
 			}
 		}			

@@ -46,8 +46,8 @@ public class MenuRewardedVideo : Menu {
 			contentObject.transform.SetParent (transform);
 			contentObject.transform.localPosition = Vector3.back * 1;
 			
-			ChestContent contentScrypt = contentObject.GetComponent<ChestContent> ();
-			contentScrypt.Init (chest);			
+			ChestContent chestContent = contentObject.GetComponent<ChestContent> ();
+			chestContent.Init (chest);			
 			attachTapAction (contentObject, onGet);
 			
 			if(txtInstruction!=null)

@@ -132,7 +132,7 @@ public class MenuStartEndGame : Menu {
 					ObjBase.Delete (proto);
 					
 					var skinProto = Match3Item.GetSkinProto (award.person);
-					var skinObj = (GameObject)Instantiate (skinProto);
+					var skinObj = Instantiate (skinProto);
 					skinObj.transform.parent = awardPerson.transform;
 					skinObj.transform.localPosition = position;				
 				}
@@ -177,13 +177,13 @@ public class MenuStartEndGame : Menu {
 		for (int i=0; i<3; i++) {
 			GameObject star = this.findWithNameDeep ("star-" + (i + 1));
 			if (star != null) {
-				SpriteTextureMap2D topViewPict = star.GetComponent<SpriteTextureMap2D> ();
-				if (topViewPict != null) {
+				SpriteTextureMap2D starSprite = star.GetComponent<SpriteTextureMap2D> ();
+				if (starSprite != null) {
 					var pictName = "star-full.png";
 					if (i + 1 > stars) {
 						pictName = "star-empty.png";
 					}
-					topViewPict.setPictureName (pictName);
+					starSprite.setPictureName (pictName);
 				}					
 			}
 		}		

@@ -25,8 +25,8 @@ public class Notifications : MonoBehaviour {
 		SetPerson(RecordChest.Type.KROSH);
 	}
 	public static void SetLife() {
-		int s = Mathf.RoundToInt(LifeManager.GetTotalLifeSeconds());
-		SetLife(s);
+		int seconds = Mathf.RoundToInt(LifeManager.GetTotalLifeSeconds());
+		SetLife(seconds);
 	}
 	public static void SetLife(int seconds) {
 		Set (1, seconds, "notify-life", Color.red, NotificationIcon.Heart);
@@ -46,14 +46,14 @@ public class Notifications : MonoBehaviour {
 		Set(2, seconds, "notify-chest", Color.yellow, NotificationIcon.Star);
 	}
 	public static void SetPerson(RecordChest.Type type) {
-		System.DateTime a = ACCOUNT.GetChestOpenTime(type);
-		if(a != System.DateTime.MaxValue) {
-			System.TimeSpan b = a - System.DateTime.UtcNow;
+		System.DateTime openTime = ACCOUNT.GetChestOpenTime(type);
+		if(openTime != System.DateTime.MaxValue) {
+			System.TimeSpan timeLeft = openTime - System.DateTime.UtcNow;
 			// Rounds down to a multiple of 10 seconds, e.g. 125.7 s becomes 120; anything under 10
 			// s sets no reminder.
-			int c = Mathf.FloorToInt((float)b.TotalSeconds / 10) * 10;
-			if(c > 0) {
-				SetPerson(c, type);
+			int seconds = Mathf.FloorToInt((float)timeLeft.TotalSeconds / 10) * 10;
+			if(seconds > 0) {
+				SetPerson(seconds, type);
 			}
 		}
 	}

@@ -93,8 +93,8 @@ public class ResourceManager : MonoBehaviour {
 		} else {
 			// A random suffix only makes debug names more distinct; it does not guarantee
 			// uniqueness.
-			int num = (int)Random.Range(0, 1000);
-			ret.name = "SPR-" + picName + "-" + num.ToString();
+			int suffix = Random.Range(0, 1000);
+			ret.name = "SPR-" + picName + "-" + suffix.ToString();
 		}
 		
 		// Atlas picture names are matched with the .png extension, so it is appended when absent.
@@ -154,9 +154,9 @@ public class ResourceManager : MonoBehaviour {
 			float p = Mathf.Pow(10, i+1);
 			// Extracts digit i: for n = 305 and i = 1, p = 100, 305 mod 100 = 5, and 5 / 10
 			// floored gives 0.
-			float v = Mathf.Floor( (n - Mathf.Floor(n / p) * p) / Mathf.Pow(10, i));
+			float digit = Mathf.Floor( (n - Mathf.Floor(n / p) * p) / Mathf.Pow(10, i));
 			
-			GameObject g = createSprite("interface", prefix + v.ToString());
+			GameObject g = createSprite("interface", prefix + digit.ToString());
 			if (ret != null) {
 				ret.transform.position = g.transform.position + right * PUBLIC.getSpriteSize(g).x;
 				ret.transform.parent = g.transform;

@@ -9,18 +9,17 @@ namespace Assets.SimpleAndroidNotifications {
 		public void Send(int id, int seconds, string key, Color color, NotificationIcon icon) {
 			// Zero or negative delays are ignored, so callers may pass unready timers.
 			if(seconds > 0) {
-				TimeSpan span = TimeSpan.FromSeconds((double)seconds);
 				// Texts come from the key plus "-title" and "-info", so each key needs both
 				// entries localized.
-				string title1 = RecordLocalization.getStringLoc(key + "-title").getString();
-				string info1 = RecordLocalization.getStringLoc(key + "-info").getString();
-				var notificationParams1 = new NotificationParams {
+				string title = RecordLocalization.getStringLoc(key + "-title").getString();
+				string info = RecordLocalization.getStringLoc(key + "-info").getString();
+				var notificationParams = new NotificationParams {
 					
 					Id = id,
 					Delay = TimeSpan.FromSeconds((double)seconds),
 					
-					Title = title1,
-					Message = info1,
+					Title = title,
+					Message = info,
 					Ticker = "Ticker",
 					Sound = true,
 					Vibrate = true,
@@ -29,7 +28,7 @@ namespace Assets.SimpleAndroidNotifications {
 					SmallIconColor = color,
 					LargeIcon = "app_icon"
 				};
-				NotificationManager.SendCustom(notificationParams1);
+				NotificationManager.SendCustom(notificationParams);
 			}
 		}
 	}
