@@ -8,8 +8,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The account, the records and the balance: lives (J7), a saved win (J2), the balance load (J10),
-/// the saved localization (J11), chest and home counts (J8).
+/// The account, the records and the balance: lives, a saved win, the balance load,
+/// the saved localization, chest and home counts.
 /// </summary>
 public class AccountTests {
 	// An account saved by an earlier session, in the current save folder.

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The match-3 rules (issue 8) on a Match3Matrix of cells and items as GameMatch3 joins them.
+/// The match-3 rules on a Match3Matrix of cells and items as GameMatch3 joins them.
 /// </summary>
 public class Match3Tests {
 	static readonly Match3Item.Type[] fruit = {
@@ -52,7 +52,7 @@ public class Match3Tests {
 	}
 
 	static Match3Item Put(Match3Matrix m, int i, int j, Match3Item.Type type) {
-		GameObject obj = (GameObject)Object.Instantiate(Proto(type));
+		GameObject obj = Object.Instantiate(Proto(type));
 		obj.SetActive(true);
 		Match3Item item = Match3Item.Create(type, obj);
 		obj.GetComponent<ObjectMatch3Item>().itemMatch3 = item;

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J13: the reminders Root.Go schedules once the balance has loaded.
+/// The reminders Root.Go schedules once the balance has loaded.
 /// </summary>
 public class NotificationsTests {
 	// The account a previous session saved, then ROOT booted as a scene does: Awake, BALLANCE.Load
