@@ -88,16 +88,24 @@ public static class Program
 			Console.WriteLine("no camera yet");
 			return;
 		}
+		Finger(from, delta);
+		Host.Run(2f);
+	}
+
+	/// <summary>
+	/// The finger down on the world point, moved by delta, up: a frame each but the last.
+	/// </summary>
+	public static void Finger(Vector3 from, Vector3 delta)
+	{
 		Vector3 s = Camera.main.WorldToScreenPoint(from), e = Camera.main.WorldToScreenPoint(from + delta);
 		foreach (Vector3 p in new Vector3[] { s, (s + e) / 2, e }) {
 			Input.SetMouse(true, p);
 			Host.Frame();
 		}
 		Input.SetMouse(false, e);
-		Host.Run(2f);
 	}
 
-	static Match3Matrix Matrix()
+	public static Match3Matrix Matrix()
 	{
 		GameObject m = GameObject.Find("MATCH3-CONTROLLER");
 		return m != null ? m.GetComponent<Match3Matrix>() : null;

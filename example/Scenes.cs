@@ -67,8 +67,7 @@ public static class Scenes
 	/// </summary>
 	static void LevelSelect()
 	{
-		if (ObjBase.ROOT == null)
-			new GameObject("ROOT").AddComponent<Root>();
+		ObjBase.initROOT();
 		GameObject scene = new GameObject("LEVEL-SELECT");
 		scene.AddComponent<GameIndex>().interfaceOn = false;
 		GameObject lives = Child(scene, "LIVES", -250, 470);
@@ -129,7 +128,7 @@ public static class Scenes
 		int k = 0;
 		foreach (KeyValuePair<char, Match3Item.Type> p in Legend) {
 			Match3Item.Type t = p.Value;
-			if (t == Match3Item.Type.FROG || t == Match3Item.Type.CATERPILLAR || (t >= Match3Item.Type.BOSS && t <= Match3Item.Type.BOSS_CAT))
+			if (Match3Item.GetEnemyTypes().Contains(t) || (t >= Match3Item.Type.BOSS && t <= Match3Item.Type.BOSS_CAT))
 				for (int c = 0; c < level.goalScore.GetScore(t); c++, k++)
 					board[(k * 13 + 19) % board.Length] = p.Key;
 		}
@@ -158,7 +157,6 @@ public static class Scenes
 	/// </summary>
 	public static GameMatch3 Level(RecordLevel level, string[] rows, List<Match3Item.Type> fruitTypes)
 	{
-		Game.SetCurrLevel(level);
 		GameObject scene = new GameObject(level.visual);
 		scene.SetActive(false);
 		GameObject cells = Child(scene, "CELLS", 0, -40);

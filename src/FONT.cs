@@ -159,6 +159,13 @@ public class FONT : MonoBehaviour
 		
 		for (int i = 0; i < text.Length; i++)
 		{
+			// Line height is 1.2 times the height of 'I'. It is computed lazily for each line (an
+			// empty one too), and reset after every break.
+			if (lineHeight == 0)
+			{
+				lineHeight = (int)Mathf.Round(baseMapList.getItem(getPicName('I')).spriteSize.y * 1.2f);
+			}
+			
 			if (!isEnter(text[i]))
 			{
 				char glyphChar = text[i];
@@ -187,13 +194,6 @@ public class FONT : MonoBehaviour
 				// gap is 6 units.
 				int dxGlyph = (int)Mathf.Round(item.GetTextureSize().x + sizeBase/15f);
 				
-				// Line height is 1.2 times the height of 'I'. It is computed lazily for each line,
-				// and reset after every break.
-				if (lineHeight == 0)
-				{
-					lineHeight = (int)Mathf.Round(baseMapList.getItem(getPicName('I')).spriteSize.y * 1.2f);
-				}
-				
 				if (!isSpace(text[i]))
 				{
 					GameObject sprite = ResourceManager.createSprite(fontMatName, picName);
@@ -209,11 +209,6 @@ public class FONT : MonoBehaviour
 				// Each finished row is aligned against its own width before the pen moves down.
 				shiftRow(row, align, dx);
 				row.Clear();
-				// An empty line drops by the same height as a line of text.
-				if (lineHeight == 0)
-				{
-					lineHeight = (int)Mathf.Round(baseMapList.getItem(getPicName('I')).spriteSize.y * 1.2f);
-				}
 				// The next line starts 1.15 line heights lower, so dy only grows more negative.
 				// With lineHeight 100, the second line sits at -115.
 				dy = (int)Mathf.Round(dy - lineHeight * 1.15f);

@@ -133,8 +133,7 @@ public class ObjectMatch3Item : TouchObject {
 			res.AddItem (heroCell.EjectItem ());
 		} else {
 			res = cell1.matrix.Burn (new Match3Cell[] { cell1, cell2 });
-			if (res == null || res.Count < 1) {
-				res = null;
+			if (res == null) {
 				// Nothing burned: the pair goes back.
 				cell1.matrix.SwitchItems (i1, i2, false);
 				cell1.ItemGoBack ();

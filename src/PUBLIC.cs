@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections;
-using System.Collections.Generic;
 using System.Text;
 
 /// <summary>
@@ -144,8 +143,7 @@ public class PUBLIC {
 	/// Orders objects by the number in their names (heart-1, heart-2 ...); those without one go last.
 	/// </summary>
 	public static GameObject[] SortByIndex(GameObject[] objs) {
-		List<GameObject> list = new List<GameObject>(objs);
-		return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(list, o => nameIndex(o.name)));
+		return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(objs, o => nameIndex(o.name)));
 	}
 
 	static int nameIndex(string name) {

@@ -23,30 +23,19 @@ public static class LevelBoard {
 	/// The host's level scene (example/Scenes.cs): rows run top to bottom, a letter of Scenes.Legend a piece.
 	/// </summary>
 	public static GameMatch3 Build(RecordLevel level, params string[] rows) {
+		Game.SetCurrLevel(level);
 		return Scenes.Level(level, rows, Scenes.Fruit(level));
 	}
 
-	public static Match3Matrix Matrix() {
-		return GameObject.Find("MATCH3-CONTROLLER").GetComponent<Match3Matrix>();
-	}
-
 	public static Match3Item.Type At(int i, int j) {
-		return Matrix().GetCell(i, j).GetItemType();
+		return Program.Matrix().GetCell(i, j).GetItemType();
 	}
 
 	/// <summary>
 	/// Finger down on the world point, moved by (dx, dy) world units, up; a frame each.
 	/// </summary>
 	public static void Drag(Vector3 from, float dx, float dy) {
-		Vector3 s = Camera.main.WorldToScreenPoint(from);
-		Vector3 e = Camera.main.WorldToScreenPoint(from + new Vector3(dx, dy, 0));
-		Input.SetMouse(true, s);
-		Host.Frame();
-		Input.SetMouse(true, (s + e) / 2);
-		Host.Frame();
-		Input.SetMouse(true, e);
-		Host.Frame();
-		Input.SetMouse(false, e);
+		Program.Finger(from, new Vector3(dx, dy, 0));
 		Host.Frame();
 	}
 
@@ -54,7 +43,7 @@ public static class LevelBoard {
 	/// The piece at cell (i, j) swiped one cell by (di, dj); j grows downward.
 	/// </summary>
 	public static void Swipe(int i, int j, int di, int dj) {
-		Drag(Matrix().GetCell(i, j).GetItemMatch3().item.transform.position, di * Scenes.CELL, -dj * Scenes.CELL);
+		Drag(Program.Matrix().GetCell(i, j).GetItemMatch3().item.transform.position, di * Scenes.CELL, -dj * Scenes.CELL);
 	}
 
 	public static void Tap(GameObject obj) {

@@ -29,7 +29,7 @@ public class LevelTests {
 		TestWorld.Reset();
 		Play(LevelBoard.Level(5, 100, 200, 300, Goal(3)), LINE);
 		Assert.Equal(BALLANCE.MAX_LIFE - 1, ACCOUNT.GetLife());
-		GameObject pumpkin = LevelBoard.Matrix().GetCell(0, 2).GetItemMatch3().item;
+		GameObject pumpkin = Program.Matrix().GetCell(0, 2).GetItemMatch3().item;
 		Vector3 goal = GameObject.Find("PROGRESS").transform.position;
 		float before = (pumpkin.transform.position - goal).magnitude;
 		LevelBoard.Swipe(2, 1, 0, 1);
@@ -39,7 +39,7 @@ public class LevelTests {
 		Assert.True(pumpkin == null);
 		Assert.Equal("4", LevelBoard.Text("txt-steps"));
 		Assert.Equal("0", LevelBoard.Text("PROGRESS"));
-		Assert.Equal(0, LevelBoard.Matrix().GetFreeCellsCount());
+		Assert.Equal(0, Program.Matrix().GetFreeCellsCount());
 	}
 
 	[Fact]
@@ -85,11 +85,11 @@ public class LevelTests {
 		LevelBoard.Tap(GameObject.Find("button-close"));
 		Host.Run(2f);
 		Assert.Equal(0, ACCOUNT.GetWeapon(Match3Item.Type.BARASH));
-		Index hero = LevelBoard.Matrix().GetCells(Match3Item.Type.BARASH)[0].GetIndex();
-		GameObject ahead = LevelBoard.Matrix().GetCell(hero.i - 2, hero.j).GetItemMatch3().item;
+		Index hero = Program.Matrix().GetCells(Match3Item.Type.BARASH)[0].GetIndex();
+		GameObject ahead = Program.Matrix().GetCell(hero.i - 2, hero.j).GetItemMatch3().item;
 		LevelBoard.Swipe(hero.i, hero.j, -1, 0);
 		Host.Run(3f);
-		Assert.Null(LevelBoard.Matrix().GetCells(Match3Item.Type.BARASH));
+		Assert.Null(Program.Matrix().GetCells(Match3Item.Type.BARASH));
 		Assert.True(ahead == null);
 		Assert.Equal("3", LevelBoard.Text("txt-steps"));
 	}
@@ -98,7 +98,7 @@ public class LevelTests {
 		List<GameObject> items = new List<GameObject>();
 		for (int i = 0; i < 5; i++)
 			for (int j = 0; j < 5; j++)
-				items.Add(LevelBoard.Matrix().GetCell(i, j).GetItemMatch3().item);
+				items.Add(Program.Matrix().GetCell(i, j).GetItemMatch3().item);
 		return items;
 	}
 
@@ -108,7 +108,7 @@ public class LevelTests {
 		ACCOUNT.AddWeapon(Match3Item.Type.PIN, 1);
 		Play(LevelBoard.Level(5, 100, 200, 300, Goal(10)), LINE);
 		GameObject icon = GameObject.Find("WEAPON").transform.GetChild(0).gameObject;
-		Vector3 to = LevelBoard.Matrix().GetCell(2, 2).cell.transform.position;
+		Vector3 to = Program.Matrix().GetCell(2, 2).cell.transform.position;
 		LevelBoard.Drag(icon.transform.position, to.x - icon.transform.position.x, to.y - icon.transform.position.y);
 		Host.Run(2f);
 		Assert.Equal(Match3Item.Type.PIN, LevelBoard.At(2, 2));
@@ -123,7 +123,7 @@ public class LevelTests {
 		Play(LevelBoard.Level(5, 100, 200, 300, Goal(10)), new[] { "PWSPW", "WSFWS", "PP1QE", "SQESQ", "QEQES" });
 		GameObject icon = GameObject.Find("WEAPON").transform.GetChild(0).gameObject;
 		for (int j = 1; j <= 2; j++) {
-			Vector3 to = LevelBoard.Matrix().GetCell(2, j).cell.transform.position;
+			Vector3 to = Program.Matrix().GetCell(2, j).cell.transform.position;
 			LevelBoard.Drag(icon.transform.position, to.x - icon.transform.position.x, to.y - icon.transform.position.y);
 			Host.Run(2f);
 		}
@@ -136,9 +136,9 @@ public class LevelTests {
 	public void IdleBoardPulsesHint() {
 		TestWorld.Reset();
 		Play(LevelBoard.Level(5, 100, 200, 300, Goal(10)), LINE);
-		Assert.False(LevelBoard.Matrix().IsPulseMatch());
+		Assert.False(Program.Matrix().IsPulseMatch());
 		Host.Run(5f);
-		Assert.True(LevelBoard.Matrix().IsPulseMatch());
+		Assert.True(Program.Matrix().IsPulseMatch());
 		float scale = 0;
 		for (int f = 0; f < 10; f++) {
 			Host.Frame();
@@ -153,7 +153,7 @@ public class LevelTests {
 		TestWorld.Reset();
 		Play(LevelBoard.Level(5, 100, 200, 300, Goal(10)), STUCK);
 		Host.Run(3f);
-		Assert.True(LevelBoard.Matrix().MatchSteps() > 0);
+		Assert.True(Program.Matrix().MatchSteps() > 0);
 		Assert.Null(GameObject.Find("MENU-FAIL"));
 	}
 
@@ -176,7 +176,7 @@ public class LevelTests {
 		Play(LevelBoard.Level(5, 100, 200, 300, Goal(3)), new[] { "PWSQP", "WSQWP", "SQWPE", "QEPSQ", "EPQES" });
 		LevelBoard.Tap(GameObject.Find("button-pause"));
 		LevelBoard.Swipe(3, 2, 1, 0);
-		Vector3 icon = GameObject.Find("WEAPON").transform.GetChild(0).position, to = LevelBoard.Matrix().GetCell(4, 1).cell.transform.position;
+		Vector3 icon = GameObject.Find("WEAPON").transform.GetChild(0).position, to = Program.Matrix().GetCell(4, 1).cell.transform.position;
 		LevelBoard.Drag(icon, to.x - icon.x, to.y - icon.y);
 		Host.Run(2f);
 		LevelBoard.Tap(GameObject.Find("button-close"));
@@ -202,8 +202,8 @@ public class LevelTests {
 	public void TappedHeroFiresWhereItStands() {
 		TestWorld.Reset();
 		Play(LevelBoard.Level(5, 100, 200, 300, Goal(10)), new[] { "PWbPW", "WSPWS", "PPSQE", "SQESQ", "QEQES" });
-		GameObject hero = LevelBoard.Matrix().GetCell(2, 0).GetItemMatch3().item;
-		GameObject ahead = LevelBoard.Matrix().GetCell(2, 1).GetItemMatch3().item;
+		GameObject hero = Program.Matrix().GetCell(2, 0).GetItemMatch3().item;
+		GameObject ahead = Program.Matrix().GetCell(2, 1).GetItemMatch3().item;
 		LevelBoard.Tap(hero);
 		Host.Run(3f);
 		Assert.True(hero == null && ahead == null);
@@ -214,7 +214,7 @@ public class LevelTests {
 	public void SwipedEzhikBurnsEveryPieceOfTheTypeItMet() {
 		TestWorld.Reset();
 		Play(LevelBoard.Level(5, 100, 200, 300, Goal(10)), new[] { "eSEWQ", "WQSPE", "PWQES", "SPWQP", "QESWE" });
-		List<GameObject> strawberries = LevelBoard.Matrix().GetCells(Match3Item.Type.STRAWBERRY).ConvertAll(c => c.GetItemMatch3().item);
+		List<GameObject> strawberries = Program.Matrix().GetCells(Match3Item.Type.STRAWBERRY).ConvertAll(c => c.GetItemMatch3().item);
 		LevelBoard.Swipe(0, 0, 1, 0);
 		Host.Run(3f);
 		Assert.All(strawberries, s => Assert.True(s == null));

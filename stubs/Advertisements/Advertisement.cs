@@ -52,13 +52,13 @@ namespace UnityEngine.Advertisements
 	/// <summary>
 	/// The video on screen: when it ends the result is reported and it goes away.
 	/// </summary>
-	public class AdPlayer : MonoBehaviour
+	class AdPlayer : MonoBehaviour
 	{
-		public ShowResult result;
-		public float endTime;
-		public ShowOptions options;
+		internal ShowResult result;
+		internal float endTime;
+		internal ShowOptions options;
 
-		public void Update()
+		void Update()
 		{
 			if (Time.time < endTime)
 				return;

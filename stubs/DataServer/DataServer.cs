@@ -26,7 +26,6 @@ public class DataServer
 		"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg==");
 
 	HttpListener listener;
-	public int Port;
 
 	public static DataServer Start()
 	{
@@ -35,7 +34,7 @@ public class DataServer
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
 
-		DataServer server = new DataServer { Port = port, listener = new HttpListener() };
+		DataServer server = new DataServer { listener = new HttpListener() };
 		server.listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		server.listener.Start();
 		new Thread(server.serve) { IsBackground = true }.Start();

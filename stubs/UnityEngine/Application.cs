@@ -26,7 +26,6 @@ namespace UnityEngine {
 		}
 
 		public static string loadedLevelName { get { return SceneManager.active.name; } }
-		public static void LoadLevel(string name) { SceneManager.LoadScene(name); }
 		public static AsyncOperation LoadLevelAsync(string levelName) { return SceneManager.LoadSceneAsync(levelName); }
 
 		/// <summary>Logs the URL.</summary>
@@ -49,10 +48,7 @@ namespace UnityEngine {
 		string err;
 		byte[] data = new byte[0];
 
-		public string url { get; private set; }
-
 		public WWW(string url) {
-			this.url = url;
 			try { task = http.GetAsync(Map(url)); }
 			catch (Exception e) { err = e.Message; }
 		}

@@ -14,7 +14,6 @@ namespace UnityEngine {
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool mute, loop;
-		public bool playOnAwake = true;
 		[NonSerialized] double start = double.NaN, oneShotEnd;
 
 		public bool isPlaying {
@@ -25,7 +24,7 @@ namespace UnityEngine {
 		public void PlayOneShot(AudioClip clip) { if (clip != null) oneShotEnd = Math.Max(oneShotEnd, Host.time + clip.length); }
 		public void Stop() { start = double.NaN; oneShotEnd = 0; }
 
-		internal override void Activated() { if (playOnAwake && isEnabled && clip != null) Play(); }
+		internal override void Activated() { if (isEnabled && clip != null) Play(); }
 		internal override void Deactivated() { Stop(); }
 	}
 
@@ -64,7 +63,6 @@ namespace UnityEngine {
 	/// <summary>Plays clips by name for their length of game time.</summary>
 	public sealed class Animation : Behaviour {
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		List<AnimationState> states = new List<AnimationState>();
 
 		public AnimationState this[string name] {
@@ -96,6 +94,6 @@ namespace UnityEngine {
 		}
 		public void Stop() { foreach (AnimationState s in states) s.Stop(); }
 
-		internal override void Activated() { if (playAutomatically && isEnabled && !isPlaying) Play(); }
+		internal override void Activated() { if (isEnabled && !isPlaying) Play(); }
 	}
 }

@@ -38,7 +38,6 @@ namespace UnityEngine {
 			Screen.SetResolution(768, 1024);
 			Screen.sleepTimeout = SleepTimeout.SystemSetting;
 			Application.platform = RuntimePlatform.LinuxEditor;
-			Camera.current = null;
 		}
 
 		/// <summary>One frame of dt seconds: input, scene loads, Start, Update, coroutines, LateUpdate, then the destroys.</summary>
@@ -46,7 +45,6 @@ namespace UnityEngine {
 			frame++;
 			time += dt;
 			Time.deltaTime = dt;
-			Input.NextFrame();
 			SceneManager.Process();
 			for (bool any = true; any; ) {
 				any = false;

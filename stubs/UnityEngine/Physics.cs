@@ -35,11 +35,9 @@ namespace UnityEngine {
 	public struct Ray {
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit {
-		public Vector3 point;
 		public float distance;
 		public Collider collider;
 	}
@@ -54,7 +52,7 @@ namespace UnityEngine {
 				foreach (Component c in g.components) {
 					float t;
 					if (c is BoxCollider box && box.enabled && box.Hit(ray, out t) && t <= maxDistance && (!got || t < hitInfo.distance)) {
-						hitInfo = new RaycastHit { point = ray.GetPoint(t), distance = t, collider = box };
+						hitInfo = new RaycastHit { distance = t, collider = box };
 						got = true;
 					}
 				}
@@ -98,7 +96,6 @@ namespace UnityEngine {
 	}
 
 	public struct ContactPoint {
-		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
 	}
 

@@ -20,8 +20,7 @@ namespace UnityEngine {
 				return null;
 			}
 		}
-		public static Camera current { get; internal set; }
-		public static void SetupCurrent(Camera cur) { current = cur; }
+		public static void SetupCurrent(Camera cur) { }
 
 		Vector3 HalfView() { return new Vector3(orthographicSize * Screen.width / Screen.height, orthographicSize, 1); }
 
@@ -42,7 +41,6 @@ namespace UnityEngine {
 	}
 
 	public class Renderer : Component {
-		public bool enabled = true;
 		Material shared;
 		[NonSerialized] bool own;
 

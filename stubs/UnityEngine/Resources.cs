@@ -29,7 +29,7 @@ namespace UnityEngine {
 			else if (ext == ".prefab") o = PrefabReader.Read(file);
 			else {
 				Dictionary<string, string> v = Pairs(File.ReadAllText(file));
-				if (ext == ".mat") o = new Material { color = v.ContainsKey("color") ? ParseColor(v["color"]) : Color.white, mainTexture = v.ContainsKey("texture") ? Load(v["texture"]) as Texture : null };
+				if (ext == ".mat") o = new Material { color = v.ContainsKey("color") ? (Color)PrefabReader.Value(v["color"], typeof(Color), null) : Color.white, mainTexture = v.ContainsKey("texture") ? Load(v["texture"]) as Texture : null };
 				else if (ext == ".tex") o = new Texture2D(Int(v, "width"), Int(v, "height"));
 				else if (ext == ".clip") o = new AudioClip { length = Float(v, "length") };
 				else if (ext == ".anim") o = new AnimationClip { length = Float(v, "length") };
@@ -56,10 +56,5 @@ namespace UnityEngine {
 		}
 		static float Float(Dictionary<string, string> v, string key) { return v.ContainsKey(key) ? float.Parse(v[key], CultureInfo.InvariantCulture) : 0; }
 		static int Int(Dictionary<string, string> v, string key) { return (int)Float(v, key); }
-		static Color ParseColor(string s) {
-			string[] p = s.Split(',');
-			float F(int i) { return i < p.Length ? float.Parse(p[i], CultureInfo.InvariantCulture) : 1f; }
-			return new Color(F(0), F(1), F(2), F(3));
-		}
 	}
 }

@@ -24,15 +24,6 @@ namespace UnityEngine {
 		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		/// <summary>A child by name, or by a path of names "a/b".</summary>
-		public Transform Find(string n) {
-			Transform t = this;
-			foreach (string part in n.Split('/')) {
-				t = t.children.Find(c => c.name == part);
-				if (t == null) return null;
-			}
-			return t;
-		}
 		/// <summary>The children, as they stand when the loop starts.</summary>
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
