@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public static class Program
 {
-	const string USAGE = "moves: swipe I J up|down|left|right, tap NAME, wait SECONDS, screen, quit";
+	const string USAGE = "moves: swipe I J up|down|left|right, tap NAME, key NAME, wait SECONDS, screen, quit";
 	static readonly string[] dirs = { "up", "down", "left", "right" };
 	static readonly Vector3[] steps = { Vector3.up, Vector3.down, Vector3.left, Vector3.right };
 
@@ -66,6 +66,12 @@ public static class Program
 				Console.WriteLine("no active object " + w[1]);
 			else
 				Drag(obj.transform.position, Vector3.zero);
+			return true;
+		}
+		KeyCode key;
+		if (w[0] == "key" && w.Length == 2 && Enum.TryParse(w[1], out key) && Enum.IsDefined(key)) {
+			Input.PressKey(key);	// down for the next frame only
+			Host.Run(2f);
 			return true;
 		}
 		if (w[0] == "swipe" && d >= 0 && int.TryParse(w[1], out i) && int.TryParse(w[2], out j)) {

@@ -89,6 +89,23 @@ public class ComponentsTests {
 	}
 
 	[Fact]
+	public void FallTiltReplacesGravityAndPushesAlongIt() {
+		TestWorld.Reset();
+		Cam();
+		Rigidbody body = Box("ball", 0, 0).AddComponent<ObjectFall>().GetComponent<Rigidbody>();
+		Host.Frame();
+		Input.SetAcceleration(new Vector3(-1, 0, 0.5f));
+		Host.Frame();
+		Assert.False(body.useGravity);
+		Assert.True(body.velocity.x < 0);
+		Assert.Equal(0f, body.velocity.y);
+		Assert.Equal(0f, body.velocity.z);
+		Input.SetAcceleration(Vector3.zero);
+		Host.Frame();
+		Assert.True(body.useGravity);		// no reading: the body's own gravity again
+	}
+
+	[Fact]
 	public void FallKillOutsideDeletesPastAnyEdgeOnly() {
 		TestWorld.Reset();
 		Cam();

@@ -188,6 +188,17 @@ public class LevelTests {
 	}
 
 	[Fact]
+	public void BackKeyOpensPause() {
+		TestWorld.Reset();
+		Play(LevelBoard.Level(5, 100, 200, 300, Goal(3)), LINE);
+		Assert.Null(GameObject.Find("MENU-PAUSE"));
+		Input.PressKey(KeyCode.Escape);
+		Host.Run(1f);
+		Assert.NotNull(GameObject.Find("MENU-PAUSE"));
+		LevelBoard.Tap(GameObject.Find("button-close"));	// Game.pauseCount outlives the test
+	}
+
+	[Fact]
 	public void SwapThatMakesNothingGoesBackAndSpendsNoStep() {
 		TestWorld.Reset();
 		Play(LevelBoard.Level(5, 100, 200, 300, Goal(3)), LINE);

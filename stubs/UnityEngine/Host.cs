@@ -45,6 +45,7 @@ namespace UnityEngine {
 			frame++;
 			time += dt;
 			Time.deltaTime = dt;
+			Input.NextFrame();
 			SceneManager.Process();
 			for (bool any = true; any; ) {
 				any = false;

@@ -1,5 +1,7 @@
 // Part of the Unity stand-in: Input, Touch, KeyCode, Screen and Handheld (devices). The setters marked "host API" are
 // NOT Unity's surface: the host or a test sets the device state with them.
+using System.Collections.Generic;
+
 namespace UnityEngine {
 
 	public struct Touch {
@@ -13,27 +15,40 @@ namespace UnityEngine {
 
 	public enum DeviceOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, FaceUp = 5, FaceDown = 6 }
 
-	/// <summary>Device input as the host set it; no key is ever pressed.</summary>
+	/// <summary>Device input as the host set it; a key press counts for one frame.</summary>
 	public static class Input {
 		static bool mouse;
 		static Vector3 mousePos;
 		static Touch[] touches = new Touch[0];
+		static HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get { return mousePos; } }
 		public static bool GetMouseButton(int button) { return button == 0 && mouse; }
 		public static int touchCount { get { return touches.Length; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		public static Vector3 acceleration { get; private set; }
 		public static DeviceOrientation deviceOrientation { get; private set; }
 
 		// --- host API ---
 		public static void SetMouse(bool pressed, Vector3 screenPos) { mouse = pressed; mousePos = screenPos; }
+		public static void SetTouches(params Touch[] t) { touches = t ?? new Touch[0]; }
+		/// <summary>GetKeyDown is true for the key during the next frame.</summary>
+		public static void PressKey(KeyCode key) { pendingKeys.Add(key); }
+		public static void SetAcceleration(Vector3 a) { acceleration = a; }
+		public static void SetDeviceOrientation(DeviceOrientation o) { deviceOrientation = o; }
+
+		internal static void NextFrame() {
+			keysDown = pendingKeys;
+			pendingKeys = new HashSet<KeyCode>();
+		}
 
 		internal static void Clear() {
 			mouse = false;
 			mousePos = Vector3.zero;
 			touches = new Touch[0];
+			pendingKeys.Clear();
+			keysDown.Clear();
 			acceleration = Vector3.zero;
 			deviceOrientation = DeviceOrientation.Unknown;
 		}

@@ -1,4 +1,5 @@
-// Part of the Unity stand-in: colliders, rigid bodies, joints and ray casts. Bodies carry their fields; nothing is simulated.
+// Part of the Unity stand-in: colliders, rigid bodies, joints and ray casts. Bodies carry their fields; a force changes
+// the velocity, and nothing else is simulated.
 using System;
 
 namespace UnityEngine {
@@ -79,8 +80,12 @@ namespace UnityEngine {
 		public void Sleep() { sleeping = true; }
 		public void WakeUp() { sleeping = false; }
 		public bool IsSleeping() { return sleeping; }
-		/// <summary>No simulation: a force only wakes the body.</summary>
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { sleeping = false; }
+		/// <summary>Wakes the body and changes its velocity as one step of Time.deltaTime does; nothing moves it.</summary>
+		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) {
+			sleeping = false;
+			if (mode == ForceMode.Force || mode == ForceMode.Impulse) force /= mass;
+			velocity += mode == ForceMode.Force || mode == ForceMode.Acceleration ? force * Time.deltaTime : force;
+		}
 	}
 
 	public class Joint : Component {
