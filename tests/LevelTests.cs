@@ -195,7 +195,6 @@ public class LevelTests {
 		Input.PressKey(KeyCode.Escape);
 		Host.Run(1f);
 		Assert.NotNull(GameObject.Find("MENU-PAUSE"));
-		LevelBoard.Tap(GameObject.Find("button-close"));	// Game.pauseCount outlives the test
 	}
 
 	[Fact]

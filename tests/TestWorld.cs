@@ -10,6 +10,7 @@ using System.IO;
 public static class TestWorld {
 	public static string Reset() {
 		UnityEngine.Host.Reset();
+		Game.pauseCount = 0;	// the reset drops an open pause menu without closing it
 		string dir = Path.Combine(Path.GetTempPath(), "garden-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		UnityEngine.Host.PersistentDataPath = dir;

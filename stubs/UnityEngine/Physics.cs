@@ -80,11 +80,10 @@ namespace UnityEngine {
 		public void Sleep() { sleeping = true; }
 		public void WakeUp() { sleeping = false; }
 		public bool IsSleeping() { return sleeping; }
-		/// <summary>Wakes the body and changes its velocity as one step of Time.deltaTime does; nothing moves it.</summary>
+		/// <summary>Wakes the body; a Force changes its velocity over one frame (nothing moves it).</summary>
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) {
 			sleeping = false;
-			if (mode == ForceMode.Force || mode == ForceMode.Impulse) force /= mass;
-			velocity += mode == ForceMode.Force || mode == ForceMode.Acceleration ? force * Time.deltaTime : force;
+			velocity += force / mass * Time.deltaTime;
 		}
 	}
 
